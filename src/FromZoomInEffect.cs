@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Collections;
+
+public class FromZoomInEffect : MonoBehaviour {
+    void Start()
+    {
+        // Starts at 2.5x. After 0.1s it shrinks to normal size over 0.4s with an overshooting
+        // ease.
+        transform.localScale = new Vector3(2.5f, 2.5f, 1f);
+        StartCoroutine(DoEffect());
+    }
+
+    IEnumerator DoEffect()
+    {
+        yield return new WaitForSeconds(0.1f);
+        AY_Tween.ScaleTo(gameObject, AY_Tween.Hash("x", 1, "y", 1, "time", 0.4f, "easetype", AY_Tween.EaseType.easeOutBack));
+    }
+}

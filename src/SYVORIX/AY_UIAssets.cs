@@ -1,0 +1,47 @@
+using UnityEngine;
+
+namespace SYVORIX
+{
+    public class  AY_UIAssets
+    {
+        public enum  SpriteEffect
+        {
+              None = 0
+            , Shadow
+            , InnerShadow
+        }
+
+        /// <summary>
+        /// Resources.Load returns null when no sprite matches, for example an unbundled radius.
+        /// </summary>
+        public static Sprite GetRoundRect(int radius , SpriteEffect effect = SpriteEffect.None ){
+
+            
+            if( effect == SpriteEffect.None ){
+                return  Resources.Load<Sprite>("SYVORIX/rect_r" + radius  );
+            }else{
+                // The lowercased enum name becomes the suffix, so radius 8 with InnerShadow loads
+                // rect_r8_innershadow; renaming members changes paths.
+                return  Resources.Load<Sprite>("SYVORIX/rect_r" + radius + "_" + effect.ToString().ToLower()  );
+            }
+
+          
+        }
+
+        public static Sprite GetItemIcon( ){
+
+        
+                return  Resources.Load<Sprite>("SYVORIX/item_icon");
+            
+
+        }
+
+        public static GameObject GetGridViewItem(){
+             return Resources.Load<GameObject>("SYVORIX/Prefabs/AY_GridItem");
+        }
+
+        public static  Sprite GetMask(){
+            return Resources.Load<Sprite>("SYVORIX/mask");
+        }
+    }
+}
