@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
-using RSG;
 /// <summary>
 /// Shows today's date and a countdown to the next puzzle. OnLoad must be called to subscribe;
 /// OnDestroy unsubscribes.

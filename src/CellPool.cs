@@ -41,7 +41,7 @@ public class CellPool : MonoBehaviour {
     }
 
     // 字符替换块
-    public CharButton FetchCharButton( CharBlockType blockType = CharBlockType.Block1 ) {
+    public CharButton FetchCharButton( CharBlockType blockType = CharBlockType.Square ) {
         var paramGroup = GetParamGroup( blockType );
         var tempList = paramGroup.charButtonList;
         CharButton result = null;
@@ -55,7 +55,7 @@ public class CellPool : MonoBehaviour {
         }
         return result;
     }
-    public void BackCharButton( CharButton btn, CharBlockType blockType = CharBlockType.Block1 ) {
+    public void BackCharButton( CharButton btn, CharBlockType blockType = CharBlockType.Square ) {
         var paramGroup = GetParamGroup( blockType );
         // Return an item only once, or two fetches get the same object. Use the type it was
         // fetched with, or it joins another style's pool.
@@ -64,7 +64,7 @@ public class CellPool : MonoBehaviour {
     }
 
     // 回答框
-    public AnswerBox FetchAnswerBox( CharBlockType blockType = CharBlockType.Block1 ) {
+    public AnswerBox FetchAnswerBox( CharBlockType blockType = CharBlockType.Square ) {
         var paramGroup = GetParamGroup( blockType );
         var tempList = paramGroup.answerBoxList;
         AnswerBox result = null;
@@ -76,7 +76,7 @@ public class CellPool : MonoBehaviour {
         }
         return result;
     }
-    public void BackAnswerBox( AnswerBox box, CharBlockType blockType = CharBlockType.Block1 ) {
+    public void BackAnswerBox( AnswerBox box, CharBlockType blockType = CharBlockType.Square ) {
         var paramGroup = GetParamGroup( blockType );
         paramGroup.answerBoxList.Add( box );
         box.transform.SetParent( paramGroup.answerBoxContainer.transform );

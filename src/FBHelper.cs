@@ -85,7 +85,7 @@ public class FBHelper
 
     static void GotoLeaderBoardScreen()
     {
-        AY_ViewManager.main.GotoScreen("LeaderBoardScreen", AY_ViewManager.main.GetEffectParam("LeaderBoardScreen", "HomeScreen"), null);
+        AY_ViewManager.main.GotoScreen("LeaderBoardScreen", AY_ViewManager.main.GetEffectParam("LeaderBoardScreen", "PackScreen"), null);
     }
 
     public static void ShowLeaderBoard()

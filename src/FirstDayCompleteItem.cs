@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
-using RSG;
-using Game777;
-using Crystal;
 /// <summary>
 /// List entry showing the first-day-complete notice from the PackScreen texts.
 /// </summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
-using RSG;
 
 /// <summary>
 /// Daily pack entry. It shows progress and either a play button or a countdown to the next puzzle.
@@ -51,7 +50,7 @@ public class FreeWorkoutItem:MonoBehaviour
 		int all=int.Parse(progressArray[1]);
 		// An unstarted state shows "New" even when complete equals all. The completion image
 		// depends only on the counts.
-		if(processState==ProcState.Unstart)
+		if(processState==ProcState.NoPlay)
 		{
 			m_ProgressText.text=AY_Localization.GetViewText("PackScreen","New");
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using RalbeVex.Public;
-using Extension;
 using UnityEngine;
 
 public class GameUtils

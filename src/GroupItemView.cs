@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
 using SYVORIX.AY_GridView;
-using RSG;
 /// <summary>
 /// Grid entry for a level group. Group 99 is the bonus entry with a video unlock; other groups show
 /// a level thumbnail and a progress arrow.

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
 using SYVORIX.AY_GridView;
-using RSG;
 /// <summary>
 /// Grid entry for a single level, with its number, thumbnail, caption and progress arrow.
 /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using RalbeVex.Public;
-using Extension;
 using SimpleJSON;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,19 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using SYVORIX.UIComponent.Bar;
 using UnityEngine;
 using SimpleJSON;
 using System;
 
-public enum CharArrayType
-{
-    Square,Honeycomb
-}
 // Clue(In War) - Formerly Sayings
-public enum ClueType
-{
-	None=0,Theme,Saying
-}
 /// <summary>
 /// 解法不同或者onemore子母差异
 /// </summary>

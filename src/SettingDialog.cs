@@ -95,7 +95,7 @@ public class SettingDialog : AY_DialogView
 
     private void OnBtnOutSettingClick()
     {
-        viewManager.GotoScreen( "HomeScreen", GetEffectParam( "HomeScreen", viewName, SCREEN_FORWARD ), null );
+        viewManager.GotoScreen( "PackScreen", GetEffectParam( "PackScreen", viewName, SCREEN_FORWARD ), null );
     }
 
     private void OnBtnCheatClick()

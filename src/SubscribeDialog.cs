@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
-using RSG;
-using Game777;
 /// <summary>
 /// Dialog offering a free trial or a purchase of the selected pack. While it is open, the trial
 /// display is refreshed on every time tick.
@@ -171,7 +169,7 @@ public class SubscribeDialog:AY_DialogView
 			});
 		}
 		else if (feedback == 1){//failed
-			viewManager.PopupDialogByDef("ShopFailedDialog");
+			viewManager.PopupDialogByDef("ShopFailedDialog", count);
 			
 		}
 		else if (feedback == 2)

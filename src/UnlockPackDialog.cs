@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
-using RSG;
-using Game777;
 /// <summary>
 /// Confirmation shown after a trial start or a purchase. args must be a Hashtable with "unlockType"
 /// and "packName", plus an int "freeDays" when the type is "freeTrial".

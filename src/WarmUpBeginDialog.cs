@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
-using RSG;
-using Game777;
 
 public class WarmUpBeginDialog:AY_DialogView
 {

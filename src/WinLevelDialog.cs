@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
-using RSG;
-using Game777;
 /// <summary>
 /// Win result for daily, practice or tutorial play. It closes by itself in every mode except the
 /// tutorial.
