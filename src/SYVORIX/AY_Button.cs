@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using SYVORIX.UIFrame;
+
+namespace SYVORIX
+{
+    /// <summary>
+    /// The framework's button: a click raises onClick with the button, unless it or its view
+    /// does not take input.
+    /// </summary>
+    public class AY_Button : MonoBehaviour, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent<AY_Button> { }
+
+        public bool interactable = true;
+
+        private readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (interactable && AY_View.AcceptsClick(this)) onClick.Invoke(this);
+        }
+    }
+}

@@ -1,0 +1,127 @@
+// Stands in for Unity's small services and assets: Debug, Time, Application, Input, Screen, attributes,
+// Sprite, TextAsset, CanvasGroup, ParticleSystem, Animator, and the Android bridge (absent here).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public partial class Debug
+	{
+		public static void Log(object message) => Console.WriteLine(message);
+		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+		public static void LogWarning(object message) => Log("[warning] " + message);
+		public static void LogError(object message) => Log("[error] " + message);
+		public static void LogException(Exception exception) => Log("[exception] " + exception);
+	}
+
+	public partial class Time
+	{
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float timeScale { get; set; } = 1;
+		public static int frameCount { get; internal set; }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+	public partial class Application
+	{
+		public static RuntimePlatform platform => RuntimePlatform.WindowsEditor;
+		public static bool isEditor => true;
+		public static string version => "1.0";
+		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static int targetFrameRate { get; set; } = -1;
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+				if (string.IsNullOrEmpty(path))
+					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", "Game");
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+		public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
+	}
+
+	public partial class Input
+	{
+		public static bool multiTouchEnabled { get; set; } = true;
+	}
+
+	public sealed partial class Screen
+	{
+		public static int width => 1080;
+		public static int height => 1920;
+	}
+
+	// ---- attributes
+	[AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
+	public abstract partial class PropertyAttribute : Attribute { }
+	public partial class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+	public sealed partial class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+	public partial class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+	public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+	public sealed partial class DisallowMultipleComponent : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed partial class RequireComponent : Attribute
+	{
+		internal readonly Type[] m_Types;
+		public RequireComponent(params Type[] requiredComponents) { m_Types = requiredComponents; }
+	}
+
+	// ---- assets: there is no art, so a sprite is a blank placeholder with a name
+	public sealed partial class Sprite : Object
+	{
+		internal Sprite() { }
+	}
+	public partial class TextAsset : Object
+	{
+		public TextAsset(string text) { this.text = text; }
+		public string text { get; }
+		public override string ToString() => text;
+	}
+
+	public sealed partial class CanvasGroup : Behaviour
+	{
+		[SerializeField] float m_Alpha = 1;
+		public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+	}
+
+	/// <summary>Keeps its play state; nothing is drawn.</summary>
+	public sealed partial class ParticleSystem : Component
+	{
+		[SerializeField] float m_Duration = 1, m_StartLifetime = 1;
+		public float time { get; set; }
+		public float duration => m_Duration;
+		public float startLifetime => m_StartLifetime;
+		public bool isPlaying { get; private set; }
+		public void Play() => isPlaying = true;
+		public void Stop() => isPlaying = false;
+	}
+
+	public sealed partial class Animator : Behaviour { }
+
+	// ---- the Android bridge: only a device has Java
+	public partial class AndroidJavaObject
+	{
+		public AndroidJavaObject(string className, params object[] args) => throw NoJava();
+		internal AndroidJavaObject() { }
+		internal static Exception NoJava() => new NotSupportedException("there is no Java VM here (not an Android device)");
+		public void Call(string methodName, params object[] args) => throw NoJava();
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) => throw NoJava();
+		public FieldType GetStatic<FieldType>(string fieldName) => throw NoJava();
+		public void CallStatic(string methodName, params object[] args) => throw NoJava();
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => throw NoJava();
+	}
+	public partial class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) => throw NoJava();
+	}
+}

@@ -1,0 +1,297 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RalbeVex.Public;
+using SYVORIX.UIFrame;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[Collection("Game")]
+public class PlayTests
+{
+	public PlayTests()
+	{
+		Engine.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "play-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+		GameApp.player = new Player();
+		GameApp.levelMgr = new LevelMgr();
+	}
+
+	static Player player
+	{
+		get { return GameApp.player; }
+	}
+
+	static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 1 / 30f) Engine.Step(1 / 30f);
+	}
+
+	/// <summary>Starts the game on a fresh save: the tutorial's PlayScreen.</summary>
+	static PlayScreen StartGame()
+	{
+		new GameObject("GameApp").AddComponent<GameApp>();
+		Wait(0.5f);
+		return Screen();
+	}
+
+	static PlayScreen Screen()
+	{
+		return (PlayScreen)AY_ViewManager.main.GetCurrScreen();
+	}
+
+	/// <summary>Starts the game, then opens a practice level as the level screen does.</summary>
+	static PlayScreen OpenPractice(int level)
+	{
+		StartGame();
+		CloseDialogs();
+		player.SetCurrModule(GameModule.Practice);
+		int pack, sub;
+		GameApp.levelMgr.ConvertFromPracLevel(level, out pack, out sub);
+		player.SelectPracPack(pack);
+		player.SelectPracSubLevel(sub);
+		AY_ViewManager.main.GotoScreen("PlayScreen", null);
+		Wait(0.5f);
+		return Screen();
+	}
+
+	static void CloseDialogs()
+	{
+		while (AY_ViewManager.main.GetCurrDialogName() != "") AY_ViewManager.main.CloseCurrDialogByDef();
+	}
+
+	static void Send<T>(GameObject go, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+	{
+		ExecuteEvents.Execute(go, new PointerEventData(null), handler);
+	}
+
+	static void Click(Component view, string button)
+	{
+		Transform t = view.GetComponentsInChildren<Transform>().First(x => x.name == button);
+		Send(t.gameObject, ExecuteEvents.pointerClickHandler);
+		Wait(0.2f);
+	}
+
+	static CharButton Tile(PlayScreen s, int row, int col)
+	{
+		return s.GetComponentsInChildren<CharButton>().First(b => b.data.x == row && b.data.y == col);
+	}
+
+	/// <summary>Press the first cell, enter the others, release on the pressed one.</summary>
+	static void Swipe(PlayScreen s, params (int r, int c)[] cells)
+	{
+		GameObject pressed = Tile(s, cells[0].r, cells[0].c).clickTrigger.gameObject;
+		Send(pressed, ExecuteEvents.pointerDownHandler);
+		foreach (var cell in cells.Skip(1))
+		{
+			Send(Tile(s, cell.r, cell.c).hoverTrigger.gameObject, ExecuteEvents.pointerEnterHandler);
+		}
+		Send(pressed, ExecuteEvents.pointerUpHandler);
+		Wait(1f);
+	}
+
+	/// <summary>Swipes the first word left along the solver's path.</summary>
+	static void SwipeNextWord(PlayScreen s)
+	{
+		CoreController core = s.coreController;
+		var left = Enumerable.Range(0, core.level.words.Length).Where(w => !Shown(s, w)).Select(w => core.level.words[w]).ToArray();
+		List<List<CharVector2>> paths = null;
+		Assert.True(LevelFactory.GetSimpleLevelSolutionEntrance(ref paths, left, core.charMap, core.level.mapSize, core.level.arrayType));
+		Swipe(s, paths[0].Select(p => (p.x, p.y)).ToArray());
+	}
+
+	static List<AnswerBox> Boxes(PlayScreen s, int word)
+	{
+		var boxes = new List<AnswerBox>();
+		s.coreController.GetAnswerBoxes(word, boxes);
+		return boxes;
+	}
+
+	static bool Shown(PlayScreen s, int word)
+	{
+		return Boxes(s, word).All(b => b.data.revealed);
+	}
+
+	static string Row(PlayScreen s, int row)
+	{
+		string str = "";
+		for (int c = 0; c < s.coreController.level.mapSize; c++) str += s.coreController.charMap[row, c];
+		return str;
+	}
+
+	static int Hints
+	{
+		get { return AY_ItemMgr.GetItemCount("hint"); }
+	}
+
+	[Fact]
+	public void PracticeLevelIsPlayedToItsWinBySwipesAndTheNextLevelOpens()
+	{
+		PlayScreen s = OpenPractice(1);
+		Assert.Equal(1, s.level.id);
+		Assert.Equal("XWD", Row(s, 0));
+
+		// XOG along the top row is no word: nothing changes.
+		Swipe(s, (2, 0), (2, 1), (2, 2));
+		Assert.Equal("XWD", Row(s, 0));
+		Assert.Equal("XOG", Row(s, 2));
+		Assert.Equal(CharButton.State.Normal, Tile(s, 2, 1).currState);
+
+		// WAX leaves; the X on top of column 0 and the B, O of column 1 fall.
+		Swipe(s, (0, 1), (1, 0), (0, 0));
+		Assert.True(Shown(s, 1));
+		Assert.Equal("XBD", Row(s, 0));
+		Assert.Equal("-OO", Row(s, 1));
+		Assert.Equal("--G", Row(s, 2));
+		Assert.Equal("B", Tile(s, 0, 1).GetComponentsInChildren<UnityEngine.UI.Text>()[0].text);
+		Assert.False(Tile(s, 2, 0).GetComponentsInChildren<UnityEngine.UI.Text>().Any());
+
+		SwipeNextWord(s);
+		SwipeNextWord(s);
+		Wait(3f);
+		Assert.Equal(2, player.topPracLevel);
+		Assert.Equal(2, Screen().level.id);
+		Assert.False(Screen().coreController.IsAllWordRight());
+	}
+
+	[Fact]
+	public void LastLevelOfAPackGivesThePackRewardAndThePassedBanner()
+	{
+		PlayScreen s = OpenPractice(3);
+		int hints = Hints;
+		SwipeNextWord(s);
+		SwipeNextWord(s);
+		Wait(1.2f);
+		Assert.NotNull(AY_ViewManager.main.GetDialog("LevelPassedDialog"));
+		Assert.Equal(hints + 1, Hints);
+		Assert.Equal(1, ((PracWinInfo)player.lastWinInfo).packReward);
+		Wait(1f);
+		CloseDialogs();
+		Wait(1f);
+		CloseDialogs();
+		Wait(0.5f);
+		Assert.Equal(4, Screen().level.id);
+		Assert.Equal(2, player.selectPracPack);
+	}
+
+	[Fact]
+	public void HoneycombRefusesAStepThatASquareGridAllows()
+	{
+		PlayScreen s = OpenPractice(7);
+		Assert.Equal(CharArrayType.Honeycomb, s.level.arrayType);
+		Send(Tile(s, 1, 1).clickTrigger.gameObject, ExecuteEvents.pointerDownHandler);
+		// From the odd column 1, down-left is no neighbour on a honeycomb; up-left is.
+		Send(Tile(s, 0, 0).hoverTrigger.gameObject, ExecuteEvents.pointerEnterHandler);
+		Assert.Equal(1, s.coreController.pressedStr.Length);
+		Send(Tile(s, 2, 0).hoverTrigger.gameObject, ExecuteEvents.pointerEnterHandler);
+		Assert.Equal(2, s.coreController.pressedStr.Length);
+		// Entering the letter before the last takes the last back.
+		Send(Tile(s, 1, 1).hoverTrigger.gameObject, ExecuteEvents.pointerEnterHandler);
+		Assert.Equal(1, s.coreController.pressedStr.Length);
+	}
+
+	[Fact]
+	public void MoreLettersThanTheLongestWordLeftRaisesOverstep()
+	{
+		PlayScreen s = OpenPractice(1);
+		int overstepped = 0;
+		s.coreController.onCharClickOverstepped.AddListener(() => overstepped++);
+		Send(Tile(s, 0, 0).clickTrigger.gameObject, ExecuteEvents.pointerDownHandler);
+		foreach (var cell in new[] { (0, 1), (0, 2), (1, 2) })
+		{
+			Send(Tile(s, cell.Item1, cell.Item2).hoverTrigger.gameObject, ExecuteEvents.pointerEnterHandler);
+		}
+		Assert.Equal(1, overstepped);
+		Assert.Equal("XWD", s.coreController.pressedStr);
+	}
+
+	[Fact]
+	public void AStuckGridOffersAReplayThatStartsTheLevelAgain()
+	{
+		PlayScreen s = OpenPractice(1);
+		Swipe(s, (0, 1), (1, 0), (0, 0));
+		Assert.Equal("", AY_ViewManager.main.GetCurrDialogName());
+		Swipe(s, (0, 2), (1, 1), (2, 2));
+		Assert.True(s.coreController.isStuck);
+		Assert.Equal("ReplayDialog", AY_ViewManager.main.GetCurrDialogName());
+		Click(AY_ViewManager.main.GetDialog("ReplayDialog"), "BtnOK");
+		Assert.Equal("XWD", Row(s, 0));
+		Assert.False(Shown(s, 1));
+	}
+
+	[Fact]
+	public void HintRevealsTheNextLetterForOneHintAndTheRecordKeepsIt()
+	{
+		PlayScreen s = OpenPractice(1);
+		BuyHelper.IncreaseHint(3, 5, "3_0", 1f);
+		int hints = Hints;
+		int revealed = -1;
+		s.coreController.onLetterRevealed.AddListener((w, l) => revealed = w * 10 + l);
+		Click(s, "BtnHint");
+		Assert.Equal(hints - 1, Hints);
+		Assert.Equal(0, revealed);
+		Assert.Equal("B", Boxes(s, 0)[0].GetComponentInChildren<UnityEngine.UI.Text>().text);
+		Assert.Equal("", Boxes(s, 0)[1].GetComponentInChildren<UnityEngine.UI.Text>().text);
+		Assert.Equal(1, s.coreController.record.hinted[0]);
+
+		// Opened again, the level shows the revealed letter from its saved record.
+		AY_ViewManager.main.GotoScreen("PracLevelScreen", null);
+		Wait(1f);
+		AY_ViewManager.main.GotoScreen("PlayScreen", null);
+		Wait(0.5f);
+		Assert.Equal("B", Boxes(Screen(), 0)[0].GetComponentInChildren<UnityEngine.UI.Text>().text);
+		Assert.Equal(1, Screen().coreController.record.hinted[0]);
+	}
+
+	[Fact]
+	public void NoHintLeftOpensMoreHintDialog()
+	{
+		PlayScreen s = OpenPractice(1);
+		AY_ItemMgr.ConsumeItem("hint", Hints);
+		Click(s, "BtnHint");
+		Assert.Equal("MoreHintDialog", AY_ViewManager.main.GetCurrDialogName());
+		Assert.False(s.coreController.record.revealed[0]);
+	}
+
+	[Fact]
+	public void SolutionDialogSolvesTheLevelAndMarksItHintSolved()
+	{
+		PlayScreen s = OpenPractice(1);
+		BuyHelper.IncreaseHint(3, 5, "3_0", 1f);
+		int hints = Hints;
+		Click(s, "BtnSolution");
+		Click(AY_ViewManager.main.GetDialog("SolutionDialog"), "BtnOK");
+		Wait(1.8f);
+		Assert.True(player.GetLevelRecord(1).isSolved);
+		Assert.True(player.GetLevelRecord(1).isHintSolved);
+		Assert.Equal(hints - 1, Hints);
+		Wait(3f);
+		Assert.Equal(2, Screen().level.id);
+	}
+
+	[Fact]
+	public void TutorialWinLeadsToTheWarmUpAndPracticeLevelOne()
+	{
+		PlayScreen s = StartGame();
+		Assert.Equal(GameModule.Tutorial, player.currModule);
+		Assert.Equal("WelcomeDialog", AY_ViewManager.main.GetCurrDialogName());
+		Click(AY_ViewManager.main.GetDialog("WelcomeDialog"), "BtnOK");
+		int hints = Hints;
+		Swipe(s, (2, 0), (1, 0), (0, 0));
+		Swipe(s, (0, 1), (1, 2), (0, 2));
+		Swipe(s, (0, 1), (1, 1), (0, 2));
+		Wait(1.5f);
+		Assert.Equal(2, player.topTutorLevel);
+		Assert.Equal(hints + 10, Hints);
+		Click(s.winView, "BtnOK");
+		Assert.Equal("WarmUpBeginDialog", AY_ViewManager.main.GetCurrDialogName());
+		Click(AY_ViewManager.main.GetDialog("WarmUpBeginDialog"), "BtnOK");
+		Wait(0.5f);
+		Assert.Equal(GameModule.Practice, player.currModule);
+		Assert.Equal(1, Screen().level.id);
+	}
+}

@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using RalbeVex.Private;
+using RalbeVex.Public;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+[Collection("Game")]
+public class RalbeVexTests
+{
+    static string FreshSaveDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "ralbevex-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+        return dir;
+    }
+
+    [Fact]
+    public void SavedValueIsReadBackAfterAReload()
+    {
+        string first = FreshSaveDir();
+        AY_Data.SetInt("test_recorder", "top", 7, true);
+        AY_Data.SetString("test_recorder", "name", "unsaved", false);
+
+        FreshSaveDir();
+        Assert.Equal(0, AY_Data.GetInt("test_recorder", "top", 0));
+
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", first);
+        Assert.Equal(7, AY_Data.GetInt("test_recorder", "top", 0));
+        Assert.Equal("none", AY_Data.GetString("test_recorder", "name", "none"));
+    }
+
+    // The listener collects the events of one video for half a second, then decides.
+    static int RewardResult(params string[] events)
+    {
+        FreshSaveDir();
+        Engine.Reset();
+        AY_RalbeVex.Init();
+        AY_AppLovin.GetInstance().Init();
+        int result = -1;
+        AY_RewardAds.Show(new AY_BaseRewardAds(), r => result = r);
+        GameObject listener = GameObject.Find("AY_AppLovinListener");
+        foreach (string e in events)
+        {
+            listener.SendMessage("onAppLovinEventReceived", e);
+        }
+        Engine.Step(0.3f);
+        Assert.Equal(-1, result);
+        Engine.Step(0.3f);
+        return result;
+    }
+
+    [Fact]
+    public void RewardNeedsTheWholeVideoOrAClick()
+    {
+        Assert.Equal(0, RewardResult("DISPLAYEDREWARDED", "VIDEOSTOPPED", "HIDDENREWARDED"));
+        Assert.Equal(1, RewardResult("DISPLAYEDREWARDED", "USERCLOSEDEARLY", "VIDEOSTOPPED", "HIDDENREWARDED"));
+        Assert.Equal(0, RewardResult("DISPLAYEDREWARDED", "USERCLOSEDEARLY", "CLICKED", "VIDEOSTOPPED", "HIDDENREWARDED"));
+        Assert.Equal(1, RewardResult("DISPLAYEDREWARDED", "VIDEOSTOPPED"));
+    }
+
+    [Fact]
+    public void AWatchedVideoThroughTheAdSdkGivesItsReward()
+    {
+        FreshSaveDir();
+        Engine.Reset();
+        AY_RalbeVex.Init();
+        AY_AppLovin.GetInstance().Init();
+        int result = -1;
+        AY_AdsUtils.ShowRewardAd(r => result = r);
+        for (int i = 0; i < 8; i++)
+        {
+            Engine.Step(0.1f);
+        }
+        Assert.Equal(0, result);
+        Assert.Equal(1.0, AY_RewardAds.lastReward.Amount);
+        Assert.Equal("video", AY_RewardAds.lastReward.Type);
+    }
+
+    [Fact]
+    public void RedeemFailsForAnUnknownCodeAndForAnActionNobodyHandles()
+    {
+        FreshSaveDir();
+        Engine.Reset();
+        new GameObject("App").AddComponent<AY_BaseGameApp>();
+        int unknown = -1, unhandled = -1;
+        AY_Redeem.FetchRedeem("NO-SUCH-CODE", r => unknown = r);
+        AY_Redeem.FetchRedeem("HINTS5", r => unhandled = r);
+        Assert.Equal(1, unknown);
+        Assert.Equal(1, unhandled);
+    }
+
+    [Fact]
+    public void APurchaseStaysUnpaidEvenInTheCheatsTestMode()
+    {
+        FreshSaveDir();
+        GameCheat.ExecuteCheatCode("buyfree", false);
+        int feedback = -1;
+        UnityAction<int, int> onResult = (f, buyId) => feedback = f;
+        BuyHelper.onBuyResult.AddListener(onResult);
+        BuyHelper.BuyHint("hint_1");
+        BuyHelper.onBuyResult.RemoveListener(onResult);
+        GameCheat.ExecuteCheatCode("buyfreeclose", false);
+
+        Assert.Equal(1, feedback);
+        Assert.Equal(0, AY_ItemMgr.GetItemCount("hint"));
+        Assert.False(AY_AdsUtils.IsRemoveAds());
+    }
+}
