@@ -122,6 +122,10 @@ public static class BuyHelper
 			{
 				_buys.Remove(buyId);
 			}
+			if (feedback == 0)
+			{
+				AY_AdsUtils.SetRemoveAds(true);
+			}
 			if (feedback == 0 && goodsId.StartsWith("hint_"))
 			{
 				IncreaseHint(int.Parse(AY_IAPMgr.GetIapData(goodsId, "count")), IncOp.Purchase, goodsId, 1f);

@@ -53,8 +53,10 @@ public class GroupScreen : AY_ScreenView
 			itemArgs["bonusVideoWatched"] = watched;
 			if (!bonus)
 				itemArgs["level"] = levelMgr.GetLevelInfo(pack.id, g.grade, date);
-			string desc = AY_Localization.GetViewText(viewName, completed ? "Completed" : (bonus ? "BonusOpen" : "Play"));
-			m_GridView.AddItem(g.caption, desc, null, !bonus || watched, itemArgs);
+			// The states go NoPlay, NoFinished, Finished, BonusFinished: the bonus comes after the day's groups.
+			bool open = !bonus || (watched && state >= ProcState.Finished);
+			string desc = AY_Localization.GetViewText(viewName, completed ? "Completed" : !bonus ? "Play" : open ? "BonusOpen" : "BonusAfterDaily");
+			m_GridView.AddItem(g.caption, desc, null, open, itemArgs);
 		}
 		m_GridView.onItemPointerClick.AddListener(OnGridItemClick);
 	}
@@ -67,7 +69,6 @@ public class GroupScreen : AY_ScreenView
 
 	private void OnGridItemClick(AY_GridView.GridItem item)
 	{
-		if (!item.interactable) return;
 		AY_AudioMgr.PlaySound("OnButtonClick");
 		player.selectedGroup = (int)((Hashtable)item.args)["grade"];
 		viewManager.GotoScreen("PlayScreen", GetEffectParam("PlayScreen", viewName, SCREEN_FORWARD), null);

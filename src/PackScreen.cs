@@ -40,7 +40,8 @@ public class PackScreen : AY_ScreenView
 		GroupScreen.CountGroups(free, date, out done, out all);
 		itemArgs["error"] = !levelMgr.HasDailyLevel(free.id, date);
 		itemArgs["progress"] = done + "/" + all;
-		itemArgs["hasTimeText"] = !(bool)itemArgs["error"] && done >= all;
+		// The countdown takes the play button's place once the bonus group is won too, so the bonus stays reachable.
+		itemArgs["hasTimeText"] = !(bool)itemArgs["error"] && player.ReadProcessState(date, free.id) == ProcState.BonusFinished;
 		AddItem(m_FreeWorkoutItemPrefab).GetComponent<FreeWorkoutItem>().OnLoad(free.caption, free.desc, itemArgs);
 
 		if (player.IsTodayBeginDate() && player.IsFirstDailyComplete())

@@ -101,7 +101,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void FirstEnterShowsNewModeDialogOnceAndTheFirstDailyComesFirst()
+	public void NewUserSeesNewModeOnceThenTheFirstDailyWithItsBonusAfterTheWin()
 	{
 		StartGame(null, false);
 		Assert.Equal("NewModeDialog", Dialog);
@@ -113,6 +113,13 @@ public class MenuTests
 		Assert.Equal("GroupScreen", Screen);
 		Assert.Equal(player.GetFirstDate(), player.selectedDate);
 		Assert.True(player.IsTodayBeginDate());
+
+		GameCheat.ExecuteCheatCode("videosuccess", false);
+		Click("GroupScreen/Grid/GroupItemView1/BonusBottom/BtnWatchVideo");
+		Click("UnlockScreen/BtnOK");
+		Assert.Equal("SOLVE THE DAILY PUZZLE FIRST", Find("GroupScreen/Grid/GroupItemView1/BonusBottom/Desc").GetComponent<Text>().text);
+		Click("GroupScreen/Grid/GroupItemView1");
+		Assert.Equal("GroupScreen", Screen);
 
 		Click("GroupScreen/BtnBack");
 		Assert.Equal("PackScreen", Screen);
@@ -139,8 +146,14 @@ public class MenuTests
 	[InlineData(true)]
 	public void BonusGroupOpensAfterARewardedVideoOrTheVideoCheat(bool cheat)
 	{
-		StartGame(FirstDailyDoneEarlier);
+		StartGame(() =>
+		{
+			FirstDailyDoneEarlier();
+			player.SaveProcessState(DateTime.Today, 1, ProcState.Finished);
+		});
+		Assert.True(Find("PackScreen/PackList/FreeWorkoutItem/Complete").activeSelf);
 		Click("PackScreen/PackList/FreeWorkoutItem/BtnPlay");
+		Assert.Equal("GroupScreen", Screen);
 		Click("GroupScreen/Grid/GroupItemView1");
 		Assert.Equal("GroupScreen", Screen);
 		if (cheat) GameCheat.ExecuteCheatCode("videosuccess", false);
@@ -157,6 +170,12 @@ public class MenuTests
 		Click("GroupScreen/Grid/GroupItemView1");
 		Assert.Equal("PlayScreen", Screen);
 		Assert.Equal(LevelMgr.BONUS_GROUP_ID, player.selectedGroup);
+
+		player.SaveProcessState(DateTime.Today, 1, ProcState.BonusFinished);
+		Click("PlayScreen/BtnBack");
+		Click("GroupScreen/BtnBack");
+		Assert.False(Find("PackScreen/PackList/FreeWorkoutItem/BtnPlay").activeSelf);
+		Assert.True(Find("PackScreen/PackList/FreeWorkoutItem/LeftTime").activeSelf);
 	}
 
 	[Fact]

@@ -59,6 +59,20 @@ public class PlayTests
 		return Screen();
 	}
 
+	/// <summary>Starts the game, then opens today's daily level of pack 1 as the group screen does.</summary>
+	static PlayScreen OpenDaily()
+	{
+		StartGame();
+		CloseDialogs();
+		player.SetCurrModule(GameModule.Daily);
+		player.SelectPack(1);
+		player.InitDaily();
+		player.selectedGroup = 1;
+		AY_ViewManager.main.GotoScreen("PlayScreen", null);
+		Wait(0.5f);
+		return Screen();
+	}
+
 	static void CloseDialogs()
 	{
 		while (AY_ViewManager.main.GetCurrDialogName() != "") AY_ViewManager.main.CloseCurrDialogByDef();
@@ -293,5 +307,29 @@ public class PlayTests
 		Wait(0.5f);
 		Assert.Equal(GameModule.Practice, player.currModule);
 		Assert.Equal(1, Screen().level.id);
+	}
+
+	[Fact]
+	public void DailyWinOfTheDaysGroupsShowsFinishDailyThenTheGroups()
+	{
+		PlayScreen s = OpenDaily();
+		player._one_key_test = true;
+		Click(s, "BtnHint");
+		Wait(4f);
+		Assert.Equal(ProcState.Finished, player.ReadProcessState(DateTime.Today, 1));
+		Assert.Equal("FinishDailyDialog", AY_ViewManager.main.GetCurrDialogName());
+		Click(AY_ViewManager.main.GetDialog("FinishDailyDialog"), "BtnAfterFinishDaily");
+		Assert.Equal("GroupScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+	}
+
+	[Fact]
+	public void ADailyLevelEndsWithItsDay()
+	{
+		OpenDaily();
+		TimeManager.instance.onSystemDayChange.Invoke(DateTime.Today.AddDays(1));
+		Assert.Equal("DailyFailedDialog", AY_ViewManager.main.GetCurrDialogName());
+		Assert.False(Screen().coreController.IsInteractable());
+		Click(AY_ViewManager.main.GetDialog("DailyFailedDialog"), "BtnClose");
+		Assert.Equal("PackScreen", AY_ViewManager.main.GetCurrScreen().viewName);
 	}
 }

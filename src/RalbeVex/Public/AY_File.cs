@@ -25,13 +25,13 @@ namespace RalbeVex.Public
         /// </summary>
         public static string ReadText(string path)
         {
-            return File.Exists(path) ? File.ReadAllText(path, Encoding.UTF8) : null;
+            return File.Exists(path) ? File.ReadAllText(path) : null;
         }
 
         public static void WriteText(string path, string text)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, text, Encoding.UTF8);
+            File.WriteAllText(path, text);
         }
     }
 }

@@ -50,7 +50,8 @@ namespace SYVORIX.UIFrame
         #region Screens
 
         /// <summary>
-        /// Removes the open dialogs and the current screen (OnExitBegin, OnUnload, OnUninit, destroyed),
+        /// Removes the open dialogs (without their onClose) and the current screen (OnExitBegin,
+        /// OnUnload, OnUninit, destroyed),
         /// then builds the new screen: OnInit, and once it reports back, OnLoad(args); once that is
         /// reported, OnEnterBegin and OnEnterEnd.
         /// </summary>
@@ -61,7 +62,7 @@ namespace SYVORIX.UIFrame
             {
                 AY_ScreenView old = _screen;
                 _screen = null;
-                for (int i = old.subViews.Count - 1; i >= 0; i--) RemoveView(old.subViews[i], true);
+                for (int i = old.subViews.Count - 1; i >= 0; i--) RemoveView(old.subViews[i], true, false);
                 old.subViews.Clear();
                 old.onInitUpdated = null;
                 old.onLoadUpdated = null;
@@ -71,7 +72,7 @@ namespace SYVORIX.UIFrame
                 Destroy(old.gameObject);
             }
 
-            AY_ScreenView screen = (AY_ScreenView)LoadView(screenName, transform);
+            AY_ScreenView screen = (AY_ScreenView)LoadView(screenName);
             _screen = screen;
             screen.onInitUpdated = v =>
             {
@@ -101,7 +102,7 @@ namespace SYVORIX.UIFrame
 
         internal AY_View AddSubView(AY_ScreenView screen, string viewName, object args)
         {
-            AY_View view = LoadView(viewName, transform);
+            AY_View view = LoadView(viewName);
             view.parentView = screen;
             screen.subViews.Add(view);
             Enter(view, args);
@@ -112,7 +113,7 @@ namespace SYVORIX.UIFrame
         internal void CloseSubView(AY_ScreenView screen, AY_View view, bool destroyView)
         {
             if (!screen.subViews.Remove(view)) return;
-            RemoveView(view, destroyView);
+            RemoveView(view, destroyView, true);
             RefreshInput();
         }
 
@@ -130,7 +131,7 @@ namespace SYVORIX.UIFrame
         /// </summary>
         public void PopupDialog(string dialogName, AY_EffectType effect, object args)
         {
-            AY_DialogView dialog = (AY_DialogView)LoadView(dialogName, transform);
+            AY_DialogView dialog = (AY_DialogView)LoadView(dialogName);
             _dialogs.Add(dialog);
             Enter(dialog, args);
             RefreshInput();
@@ -199,32 +200,30 @@ namespace SYVORIX.UIFrame
         private void RemoveDialog(AY_DialogView dialog, bool raiseClose)
         {
             _dialogs.Remove(dialog);
-            dialog.DoExit();
-            Destroy(dialog.gameObject);
+            RemoveView(dialog, true, raiseClose);
             RefreshInput();
-            if (raiseClose) dialog.RaiseClose();
         }
 
-        private void RemoveView(AY_View view, bool destroyView)
+        private void RemoveView(AY_View view, bool destroyView, bool raiseClose)
         {
             view.DoExit();
             if (destroyView) Destroy(view.gameObject);
             else view.gameObject.SetActive(false);
             AY_DialogView dialog = view as AY_DialogView;
-            if (dialog != null) dialog.RaiseClose();
+            if (dialog != null && raiseClose) dialog.RaiseClose();
         }
 
         #endregion
 
         #region Views
 
-        private AY_View LoadView(string viewName, Transform parent)
+        private AY_View LoadView(string viewName)
         {
             GameObject prefab = Resources.Load<GameObject>("Views/" + viewName);
             if (prefab == null) throw new ArgumentException("No view prefab Views/" + viewName);
             GameObject go = Instantiate(prefab);
             go.name = viewName;
-            go.transform.SetParent(parent, false);
+            go.transform.SetParent(transform, false);
             ((RectTransform)go.transform).TransformFullParent();
             AY_View view = go.GetComponent<AY_View>();
             view.Setup(this, viewName);
@@ -341,7 +340,7 @@ namespace SYVORIX.UIFrame
             {
                 if (m._hud == null)
                 {
-                    m._hud = (LoadingHud)m.LoadView("LoadingHud", m.transform);
+                    m._hud = (LoadingHud)m.LoadView("LoadingHud");
                     m._hud.DoInit();
                 }
                 m._hud.gameObject.SetActive(true);
