@@ -285,7 +285,7 @@ public class CoreController : MonoBehaviour
 			}
 			else
 			{
-				widths[lines.Count - 1] += m_WordSpacing + ww;
+				widths[last] += m_WordSpacing + ww;
 			}
 			lines[lines.Count - 1].Add(w);
 		}
@@ -534,17 +534,38 @@ public class CoreController : MonoBehaviour
 		_busy = false;
 	}
 
-	/// <summary>Tiles of revealed letters show the solution look along the current solution.</summary>
+	/// <summary>
+	/// Tiles of revealed letters show the solution look along the current solution. A later word's
+	/// path lies in the grid left after the words before it, so the tiles are followed as they fall.
+	/// </summary>
 	private void RefreshSolving()
 	{
 		List<int> left = WordsLeft();
 		List<List<CharVector2>> paths = Solution(left);
 		bool[,] marks = new bool[_size, _size];
+		CharItem[,] at = new CharItem[_size, _size];
+		foreach (CharButton btn in _buttons)
+		{
+			if (_map[btn.data.x, btn.data.y] != LevelInfo.NULL_CHAR) at[btn.data.x, btn.data.y] = btn.data;
+		}
 		for (int k = 0; paths != null && k < left.Count; k++)
 		{
 			for (int j = 0; j < paths[k].Count; j++)
 			{
-				if (_record.revealed[_letterOffset[left[k]] + j]) marks[paths[k][j].x, paths[k][j].y] = true;
+				CharItem tile = at[paths[k][j].x, paths[k][j].y];
+				if (_record.revealed[_letterOffset[left[k]] + j]) marks[tile.x, tile.y] = true;
+				at[paths[k][j].x, paths[k][j].y] = null;
+			}
+			// As LevelFactory.RemoveWord: each column's tiles keep their order from row 0.
+			for (int c = 0; c < _size; c++)
+			{
+				int dest = 0;
+				for (int r = 0; r < _size; r++)
+				{
+					CharItem tile = at[r, c];
+					at[r, c] = null;
+					if (tile != null) at[dest++, c] = tile;
+				}
 			}
 		}
 		_solving = marks;

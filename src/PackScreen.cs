@@ -51,7 +51,7 @@ public class PackScreen : AY_ScreenView
 		{
 			if (pack.id == LevelMgr.FREE_WORKOUT_ID) continue;
 			int id = pack.id;
-			string state = GetViewText(IsPackPlayable(pack) ? "PackOpen" : "PackLocked");
+			string state = AY_Localization.GetViewText(viewName, IsPackPlayable(pack) ? "PackOpen" : "PackLocked");
 			AddEntry(m_PackItemPrefab, m_PackList, pack.caption, pack.desc, state, b => OnPackClick(id)).name = "Pack" + id;
 		}
 	}
@@ -64,9 +64,9 @@ public class PackScreen : AY_ScreenView
 			newVersionShown = true;
 			viewManager.PopupDialogByDef("NewVersionDialog", null);
 		}
-		if (!player.GetMeData<bool>("app_recorder", "new_mode_shown"))
+		if (!player.GetMeData<bool>(Player.APP, "new_mode_shown"))
 		{
-			player.SetMeData("app_recorder", "new_mode_shown", true);
+			player.SetMeData(Player.APP, "new_mode_shown", true);
 			viewManager.PopupDialogByDef("NewModeDialog", null);
 		}
 	}
@@ -100,11 +100,6 @@ public class PackScreen : AY_ScreenView
 		GameApp.player.GetPackUnlocked(pack.id, out purchased, out trialBegin);
 		if (purchased) return true;
 		return trialBegin != -1 && GameApp.player.GetPackTrialStatus(pack.freeTrialDays, DateTime.UtcNow, trialBegin) == PackTrialStatus.TimeInTrial;
-	}
-
-	private string GetViewText(string key)
-	{
-		return AY_Localization.GetViewText("PackScreen", key);
 	}
 
 	private void OnPackClick(int packId)

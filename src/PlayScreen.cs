@@ -27,7 +27,7 @@ public class PlayScreen : PlayScreenBase
 
 	private static int HintCount
 	{
-		get { return AY_ItemMgr.GetItemCount("hint"); }
+		get { return AY_ItemMgr.GetItemCount(BuyHelper.HINT); }
 	}
 
 	public override void OnInit()
@@ -53,9 +53,9 @@ public class PlayScreen : PlayScreenBase
 	{
 		base.OnEnterEnd();
 		UpdateAdBannerByEnter();
-		if (player.currModule == GameModule.Tutorial && !player.GetMeData<bool>("app_recorder", "welcome_shown"))
+		if (player.currModule == GameModule.Tutorial && !player.GetMeData<bool>(Player.APP, "welcome_shown"))
 		{
-			player.SetMeData("app_recorder", "welcome_shown", true);
+			player.SetMeData(Player.APP, "welcome_shown", true);
 			viewManager.PopupDialogByDef("WelcomeDialog", null);
 		}
 	}
@@ -105,7 +105,7 @@ public class PlayScreen : PlayScreenBase
 
 	protected override void OnHintCountChanged(int count)
 	{
-		m_HintCountText.text = HintCount.ToString();
+		m_HintCountText.text = count.ToString();
 	}
 
 	protected override void OnPressedStrChanged()
@@ -176,10 +176,8 @@ public class PlayScreen : PlayScreenBase
 		switch (player.currModule)
 		{
 			case GameModule.Tutorial:
-				int tutorReward = AY_Data.GetInt("appparams", ParamsUtils.TUTOR_REWARD_HINT, ParamsUtils.GetDefault<int>(ParamsUtils.TUTOR_REWARD_HINT));
-				bool firstTutorWin = player.topTutorLevel <= 1;
-				player.SetMeData("prac_proc_recorder", "tutor_top_level", 2);
-				if (!firstTutorWin) tutorReward = 0;
+				int tutorReward = player.topTutorLevel <= 1 ? AY_Data.GetInt("appparams", ParamsUtils.TUTOR_REWARD_HINT, ParamsUtils.GetDefault<int>(ParamsUtils.TUTOR_REWARD_HINT)) : 0;
+				player.SetMeData(Player.PRAC_PROC, "tutor_top_level", 2);
 				if (tutorReward > 0) BuyHelper.IncreaseHint(tutorReward, IncOp.Tutorial, tutorReward + "_0", 1f);
 				player.lastWinInfo = new PracWinInfo { packReward = tutorReward };
 				break;
@@ -267,9 +265,9 @@ public class PlayScreen : PlayScreenBase
 				yield return PopupAndWait("QuestionnaireDialog", null);
 		}
 		int ntLevel = AY_Data.GetInt("appparams", ParamsUtils.REQ_NT_LEVEL, ParamsUtils.GetDefault<int>(ParamsUtils.REQ_NT_LEVEL));
-		if (_pracLevel >= ntLevel && !player.GetMeData<bool>("app_recorder", "nt_request_shown"))
+		if (_pracLevel >= ntLevel && !player.GetMeData<bool>(Player.APP, "nt_request_shown"))
 		{
-			player.SetMeData("app_recorder", "nt_request_shown", true);
+			player.SetMeData(Player.APP, "nt_request_shown", true);
 			yield return PopupAndWait("NotificationRequestDialog", null);
 		}
 		if (allDone)

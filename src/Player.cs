@@ -308,7 +308,6 @@ public class Player
 		object value;
 		if (typeof(T) == typeof(int)) value = node.AsInt;
 		else if (typeof(T) == typeof(bool)) value = node.AsBool;
-		else if (typeof(T) == typeof(float)) value = node.AsFloat;
 		else value = node.Value;
 		return (T)value;
 	}
@@ -318,7 +317,6 @@ public class Player
 		object v = value;
 		if (v is int) AY_Data.SetInt(category, key, (int)v, true);
 		else if (v is bool) AY_Data.SetBool(category, key, (bool)v, true);
-		else if (v is float) AY_Data.SetFloat(category, key, (float)v, true);
 		else AY_Data.SetString(category, key, Convert.ToString(v, CultureInfo.InvariantCulture), true);
 	}
 

@@ -8,13 +8,11 @@ using RalbeVex.Public;
 /// </summary>
 public static class RateHelper
 {
-	private const string APP = "app_recorder";
-
 	public static void HandleRateBtnClicked(string source)
 	{
 		AY_GTA.TrackEvent("rate_click", source);
 		Application.OpenURL(AY_Data.GetString("appcfg", "store_url", string.Empty));
-		AY_Data.SetBool(APP, "rated", true, true);
+		AY_Data.SetBool(Player.APP, "rated", true, true);
 	}
 
 	public static void HandleEmailBtnClickedWithRate()
@@ -41,11 +39,11 @@ public static class RateHelper
 	/// <summary>The questionnaire's reward, given once.</summary>
 	public static void HandleQuestionnaireCmpl()
 	{
-		if (AY_Data.GetBool(APP, "qu_done", false))
+		if (AY_Data.GetBool(Player.APP, "qu_done", false))
 		{
 			return;
 		}
-		AY_Data.SetBool(APP, "qu_done", true, true);
+		AY_Data.SetBool(Player.APP, "qu_done", true, true);
 		int reward = AY_Data.GetInt("appparams", ParamsUtils.QU_REWARD, ParamsUtils.GetDefault<int>(ParamsUtils.QU_REWARD));
 		BuyHelper.IncreaseHint(reward, IncOp.Questionnaire, reward + "_0", 1f);
 	}
@@ -53,7 +51,7 @@ public static class RateHelper
 	/// <summary>After a practice pack listed in req_rate_packs, until the player rated.</summary>
 	public static bool IsRateDue(int pack)
 	{
-		if (AY_Data.GetBool(APP, "rated", false))
+		if (AY_Data.GetBool(Player.APP, "rated", false))
 		{
 			return false;
 		}
@@ -65,6 +63,6 @@ public static class RateHelper
 	public static bool IsQuestionnaireDue()
 	{
 		return AY_Data.GetInt("appparams", ParamsUtils.QU_ENABLE, ParamsUtils.GetDefault<int>(ParamsUtils.QU_ENABLE)) != 0
-			&& !AY_Data.GetBool(APP, "qu_done", false);
+			&& !AY_Data.GetBool(Player.APP, "qu_done", false);
 	}
 }

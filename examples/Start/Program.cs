@@ -53,15 +53,14 @@ static class Program
 
 	static void Pointer(string command, GameObject go, string text)
 	{
-		var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pointerEnter = go, pointerPress = s_Pressed };
+		var data = new PointerEventData(null) { position = go.transform.position };
 		switch (command)
 		{
 			case "click":
-				data.pointerPress = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
 				ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
 				break;
 			case "down":
-				s_Pressed = data.pointerPress = ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) ?? go;
+				s_Pressed = ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) ?? go;
 				ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
 				break;
 			case "up":

@@ -6,14 +6,12 @@ using SYVORIX.UIFrame;
 namespace SYVORIX
 {
     /// <summary>
-    /// The framework's button: a click raises onClick with the button, unless it or its view
-    /// does not take input.
+    /// The framework's button: a click raises onClick with the button, unless its view does not
+    /// take input.
     /// </summary>
     public class AY_Button : MonoBehaviour, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent<AY_Button> { }
-
-        public bool interactable = true;
 
         private readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
@@ -24,7 +22,7 @@ namespace SYVORIX
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && AY_View.AcceptsClick(this)) onClick.Invoke(this);
+            if (AY_View.AcceptsClick(this)) onClick.Invoke(this);
         }
     }
 }

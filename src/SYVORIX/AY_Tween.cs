@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Tweens over frames, iTween style: each tween is a component on its target, driven by Update.
-/// Keys: time, delay, easetype (EaseType or AnimationCurve), x/y/z, position, scale, islocal,
+/// Keys: time, delay, easetype (EaseType or AnimationCurve), x/y/z, position, islocal,
 /// color, a/alpha, oncomplete (+ oncompleteparams, oncompletetarget: sent by SendMessage).
 /// A new tween of a kind replaces the running one of that kind on the same object.
 /// </summary>
@@ -120,8 +120,7 @@ public class AY_Tween : MonoBehaviour
 			v[3] = Number("alpha", Number("a", v[3], args), args);
 			return v;
 		}
-		string whole = kind == Kind.Move ? "position" : "scale";
-		if (args.ContainsKey(whole)) v = Of((Vector3)args[whole]);
+		if (kind == Kind.Move && args.ContainsKey("position")) v = Of((Vector3)args["position"]);
 		v[0] = Number("x", v[0], args);
 		v[1] = Number("y", v[1], args);
 		v[2] = Number("z", v[2], args);

@@ -89,7 +89,7 @@ public class TweenScale : UITweener
 	}
 }
 
-// Fades the object's Graphic, or its CanvasGroup when it has no Graphic.
+// Fades the object's Graphic.
 public class TweenAlpha : UITweener
 {
 	public float from = 1f;
@@ -97,18 +97,9 @@ public class TweenAlpha : UITweener
 
 	protected override void Sample(float factor)
 	{
-		float a = from + (to - from) * factor;
 		Graphic g = GetComponent<Graphic>();
-		if (g != null)
-		{
-			Color c = g.color;
-			c.a = a;
-			g.color = c;
-		}
-		else
-		{
-			CanvasGroup cg = GetComponent<CanvasGroup>();
-			if (cg != null) cg.alpha = a;
-		}
+		Color c = g.color;
+		c.a = from + (to - from) * factor;
+		g.color = c;
 	}
 }

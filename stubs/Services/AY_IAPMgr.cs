@@ -26,12 +26,7 @@ namespace RalbeVex.Public
 		// Kept for the cheat codes; a purchase answers unpaid whatever it is.
 		public static bool isTestMode { get; set; }
 
-		public static void Init()
-		{
-			Debug.Log("IAP: " + s_Products.Length + " products");
-		}
-
-		// field: "title", "price" (or "localized_price") or "count"; null for an unknown product.
+		// field: "title", "localized_price" or "count"; null for an unknown product.
 		public static string GetIapData(string productId, string field)
 		{
 			foreach (string[] p in s_Products)
@@ -40,7 +35,6 @@ namespace RalbeVex.Public
 				switch (field)
 				{
 					case "title": return p[1];
-					case "price":
 					case "localized_price": return p[2];
 					case "count": return p[3];
 				}

@@ -21,8 +21,8 @@ namespace RalbeVex.Public
 				&& AY_BaseGameApp.main.HandleRedeemAction(JSONNode.Parse(action));
 			if (!handled)
 			{
-				AY_Utils.OpenAlertDialog(AY_Localization.GetText("RedeemTitle", "Redeem"),
-					string.Format(AY_Localization.GetText(action == null ? "RedeemUnknown" : "RedeemRefused", "{0}"), code), "OK");
+				AY_Utils.OpenAlertDialog(AY_Localization.GetText("RedeemTitle"),
+					string.Format(AY_Localization.GetText(action == null ? "RedeemUnknown" : "RedeemRefused"), code), "OK");
 			}
 			callback(handled ? 0 : 1);
 		}

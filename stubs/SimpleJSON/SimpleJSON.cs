@@ -31,7 +31,7 @@ namespace SimpleJSON
 			}
 		}
 		public virtual int AsInt { get { return (int)AsDouble; } set { Value = value.ToString(CultureInfo.InvariantCulture); } }
-		public virtual float AsFloat { get { return (float)AsDouble; } set { Value = value.ToString("R", CultureInfo.InvariantCulture); } }
+		public float AsFloat { get { return (float)AsDouble; } }
 		public virtual bool AsBool
 		{
 			get
@@ -45,7 +45,6 @@ namespace SimpleJSON
 			set { Value = value ? "true" : "false"; }
 		}
 		public JSONArray AsArray { get { return this as JSONArray; } }
-		public JSONObject AsObject { get { return this as JSONObject; } }
 
 		public override string ToString()
 		{
@@ -194,15 +193,6 @@ namespace SimpleJSON
 			get { JSONNode n; return m_Dict.TryGetValue(aKey, out n) ? n : new JSONLazyCreator(this, aKey); }
 			set { Add(aKey, value); }
 		}
-		public override JSONNode this[int aIndex]
-		{
-			get { return aIndex >= 0 && aIndex < m_Keys.Count ? m_Dict[m_Keys[aIndex]] : base[aIndex]; }
-			set
-			{
-				if (aIndex >= 0 && aIndex < m_Keys.Count) m_Dict[m_Keys[aIndex]] = value ?? new JSONNull();
-				else Add(value);
-			}
-		}
 		public override int Count { get { return m_Keys.Count; } }
 		public override IEnumerable<string> Keys { get { return m_Keys.ToArray(); } }
 		public override IEnumerable<JSONNode> Childs { get { foreach (string k in m_Keys.ToArray()) yield return m_Dict[k]; } }
@@ -329,7 +319,6 @@ namespace SimpleJSON
 
 		public override string Value { get { return ""; } set { Set(new JSONString(value)); } }
 		public override int AsInt { get { return 0; } set { Set(new JSONNumber((double)value)); } }
-		public override float AsFloat { get { return 0; } set { Set(new JSONNumber(value)); } }
 		public override bool AsBool { get { return false; } set { Set(new JSONBool(value)); } }
 		internal override void Write(StringBuilder sb) { }
 	}

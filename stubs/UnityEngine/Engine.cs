@@ -1,6 +1,6 @@
 // Stands in for Unity's player loop: the host's entry points (Step, Print, Reset, FindById) and the
 // lifecycle messages, coroutines and destruction, called by reflection by name as Unity does.
-// Destroy takes effect at the end of the frame (in Step), as in Unity; DestroyImmediate at once.
+// Destroy takes effect at the end of the frame (in Step), as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,17 +14,16 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_Roots = new List<GameObject>();
 		internal static readonly Dictionary<int, GameObject> s_Objects = new Dictionary<int, GameObject>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static readonly List<(Object obj, float time)> s_PendingDestroy = new List<(Object, float)>();
+		internal static readonly List<Object> s_PendingDestroy = new List<Object>();
 		internal static int s_Loading;
 
-		/// <summary>Runs one frame of the given length: Start, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
+		/// <summary>Runs one frame of the given length: Start, Update, coroutines, end of frame, destroys.</summary>
 		public static void Step(float seconds)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = seconds;
 			Time.realtimeSinceStartup += seconds;
-			Time.deltaTime = seconds * Time.timeScale;
-			Time.time += Time.deltaTime;
+			Time.deltaTime = seconds;
+			Time.time += seconds;
 
 			var all = new List<MonoBehaviour>();
 			foreach (var root in s_Roots.ToArray()) all.AddRange(root.GetComponentsInChildren<MonoBehaviour>());
@@ -33,12 +32,9 @@ namespace UnityEngine
 			foreach (var mb in all)
 				if (mb.m_OnEnabled && !mb.m_Destroyed) Call(mb, "Update");
 			RunCoroutines(false);
-			foreach (var mb in all)
-				if (mb.m_OnEnabled && !mb.m_Destroyed) Call(mb, "LateUpdate");
 			RunCoroutines(true);
 
-			foreach (var p in s_PendingDestroy.ToArray())
-				if (p.time <= Time.time) { s_PendingDestroy.Remove(p); DestroyNow(p.obj); }
+			foreach (var obj in s_PendingDestroy.ToArray()) { s_PendingDestroy.Remove(obj); DestroyNow(obj); }
 		}
 
 		/// <summary>Prints the active hierarchy: one line an object, with its id, name and what it shows.</summary>
@@ -74,8 +70,7 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_PendingDestroy.Clear();
 			Resources.s_Cache.Clear();
-			Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
-			Time.timeScale = 1;
+			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
 			Time.frameCount = 0;
 		}
 

@@ -13,45 +13,26 @@ namespace UnityEngine.EventSystems
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
 	public partial class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem) { }
-		public bool used { get; private set; }
-		public void Use() => used = true;
 	}
 
 	public partial class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public GameObject pointerEnter, pointerPress;
-		public Vector2 position, delta;
-		public InputButton button;
+		public Vector2 position;
 	}
 
-	public enum EventTriggerType
-	{
-		PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected,
-		Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel,
-	}
+	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
 
-	public abstract partial class UIBehaviour : MonoBehaviour
-	{
-		public virtual bool IsActive() => isActiveAndEnabled;
-	}
+	public abstract partial class UIBehaviour : MonoBehaviour { }
 
-	public partial class EventSystem : UIBehaviour
-	{
-		public static EventSystem current { get; set; }
-		void OnEnable() => current = this;
-		void OnDisable() { if (current == this) current = null; }
-	}
+	public partial class EventSystem : UIBehaviour { }
 
 	public partial class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
-		IPointerUpHandler, IPointerClickHandler, IDragHandler, IBeginDragHandler, IEndDragHandler
+		IPointerUpHandler, IPointerClickHandler
 	{
 		[Serializable] public partial class TriggerEvent : UnityEvent<BaseEventData> { }
 		[Serializable] public partial class Entry
@@ -61,42 +42,31 @@ namespace UnityEngine.EventSystems
 		}
 
 		[SerializeField] List<Entry> m_Delegates;
-		public List<Entry> triggers { get => m_Delegates ?? (m_Delegates = new List<Entry>()); set => m_Delegates = value; }
+		public List<Entry> triggers => m_Delegates ?? (m_Delegates = new List<Entry>());
 
 		void Execute(EventTriggerType id, BaseEventData eventData)
 		{
 			foreach (var entry in triggers.ToArray())
-				if (entry.eventID == id && entry.callback != null) entry.callback.Invoke(eventData);
+				if (entry.eventID == id) entry.callback.Invoke(eventData);
 		}
 		public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
 		public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
 		public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
 		public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
 		public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
-		public virtual void OnDrag(PointerEventData eventData) => Execute(EventTriggerType.Drag, eventData);
-		public virtual void OnBeginDrag(PointerEventData eventData) => Execute(EventTriggerType.BeginDrag, eventData);
-		public virtual void OnEndDrag(PointerEventData eventData) => Execute(EventTriggerType.EndDrag, eventData);
 	}
 
 	public static partial class ExecuteEvents
 	{
 		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-		public static T ValidateEventData<T>(BaseEventData data) where T : class
-		{
-			if (!(data is T t)) throw new ArgumentException("Invalid type: " + data?.GetType() + " passed to event expecting " + typeof(T));
-			return t;
-		}
-
-		static PointerEventData P(BaseEventData d) => ValidateEventData<PointerEventData>(d);
+		static PointerEventData P(BaseEventData d) => (PointerEventData)d;
 		public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter(P(d));
 		public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit(P(d));
 		public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(P(d));
 		public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(P(d));
 		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(P(d));
 		public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag(P(d));
-		public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag(P(d));
-		public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(P(d));
 
 		static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
 		{
@@ -127,12 +97,10 @@ namespace UnityEngine.EventSystems
 			return go;
 		}
 
-		public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => Handlers<T>(go).Count > 0;
-
 		public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
 		{
-			for (var t = root != null ? root.transform : null; t != null; t = t.parent)
-				if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
+			for (var t = root.transform; t != null; t = t.parent)
+				if (Handlers<T>(t.gameObject).Count > 0) return t.gameObject;
 			return null;
 		}
 	}

@@ -18,20 +18,16 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; internal set; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 	public partial class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.WindowsEditor;
-		public static bool isEditor => true;
-		public static string version => "1.0";
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
 		public static string persistentDataPath
@@ -61,19 +57,9 @@ namespace UnityEngine
 
 	// ---- attributes
 	[AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
 	public abstract partial class PropertyAttribute : Attribute { }
 	public partial class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
 	public sealed partial class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public partial class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	public sealed partial class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed partial class RequireComponent : Attribute
-	{
-		internal readonly Type[] m_Types;
-		public RequireComponent(params Type[] requiredComponents) { m_Types = requiredComponents; }
-	}
 
 	// ---- assets: there is no art, so a sprite is a blank placeholder with a name
 	public sealed partial class Sprite : Object
@@ -84,26 +70,23 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public override string ToString() => text;
 	}
 
 	public sealed partial class CanvasGroup : Behaviour
 	{
 		[SerializeField] float m_Alpha = 1;
 		public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
-		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+		public bool interactable = true, blocksRaycasts = true;
 	}
 
-	/// <summary>Keeps its play state; nothing is drawn.</summary>
+	/// <summary>Nothing is drawn, so playing shows nothing; a play lasts a second.</summary>
 	public sealed partial class ParticleSystem : Component
 	{
-		[SerializeField] float m_Duration = 1, m_StartLifetime = 1;
 		public float time { get; set; }
-		public float duration => m_Duration;
-		public float startLifetime => m_StartLifetime;
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		public float duration => 1;
+		public float startLifetime => 1;
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public sealed partial class Animator : Behaviour { }

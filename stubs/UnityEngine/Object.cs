@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -26,21 +25,16 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object exists) => !Dead(exists);
 
-		/// <summary>A prefab is built anew from its file; another object is copied with its serialized fields.</summary>
-		public static T Instantiate<T>(T original, Transform parent = null, bool worldPositionStays = false) where T : Object
-			=> (T)Prefab.Instantiate(original, parent, worldPositionStays);
-		public static Object Instantiate(Object original) => Prefab.Instantiate(original, null, false);
+		/// <summary>A prefab is built anew from its file.</summary>
+		public static GameObject Instantiate(GameObject original) => Prefab.Instantiate(original);
 
-		/// <summary>Takes effect at the end of the frame (or t seconds later), as in Unity.</summary>
-		public static void Destroy(Object obj, float t = 0)
+		/// <summary>Takes effect at the end of the frame, as in Unity.</summary>
+		public static void Destroy(Object obj)
 		{
-			if (obj) Engine.s_PendingDestroy.Add((obj, Time.time + t));
+			if (obj) Engine.s_PendingDestroy.Add(obj);
 		}
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target) { }
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed partial class GameObject : Object
 	{
@@ -50,7 +44,6 @@ namespace UnityEngine
 		internal bool m_Asset;      // a prefab template, or a tree being built: never active, not in the scene
 		internal string m_PrefabPath;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			m_Name = name;
@@ -63,7 +56,6 @@ namespace UnityEngine
 			foreach (var t in components) AddComponent(t);
 		}
 
-		public GameObject gameObject => this;
 		public Transform transform => m_Transform;
 		public bool activeSelf => m_Active;
 		public bool activeInHierarchy
@@ -86,9 +78,6 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) return m_Transform;
-			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in req.m_Types)
-					if (GetComponent(t) == null) AddComponent(t);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
@@ -129,28 +118,9 @@ namespace UnityEngine
 			foreach (var c in go.m_Components) if (c is T t) list.Add(t);
 			foreach (var child in go.m_Transform.m_Children) Collect(child.m_GameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>(bool includeInactive = false)
+		public void SendMessage(string methodName, object value = null)
 		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
-				var c = t.m_GameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (var c in GetComponentsInChildren<Transform>()) any |= Engine.SendMessage(c.m_GameObject, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+			if (!Engine.SendMessage(this, methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		/// <summary>The first active object of that name.</summary>
@@ -172,13 +142,9 @@ namespace UnityEngine
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentInParent<T>(includeInactive);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.BroadcastMessage(methodName, parameter, options);
+		public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
 	}
 
 	public partial class Behaviour : Component
@@ -203,26 +169,14 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { m_Owner = this, m_Routine = routine };
+			var c = new Coroutine { m_Owner = this };
 			c.m_Stack.Push(routine);
 			Engine.s_Coroutines.Add(c);
 			Engine.Advance(c);
 			return c;
 		}
 		public void StopCoroutine(Coroutine routine) => Engine.Stop(c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => Engine.Stop(c => c.m_Routine == routine);
 		public void StopAllCoroutines() => Engine.Stop(c => c.m_Owner == this);
-
-		public void Invoke(string methodName, float time) {
-			var c = StartCoroutine(InvokeLater(methodName, time));
-			if (c != null) c.m_Invoke = methodName;
-		}
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Engine.Call(this, methodName);
-		}
-		public void CancelInvoke(string methodName) => Engine.Stop(c => c.m_Owner == this && c.m_Invoke == methodName);
 
 		public static void print(object message) => Debug.Log(message);
 	}
@@ -231,8 +185,6 @@ namespace UnityEngine
 	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
-		internal string m_Invoke;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal Func<bool> m_Ready;
 		internal bool m_EndOfFrame, m_Done;

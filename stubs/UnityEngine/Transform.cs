@@ -1,12 +1,11 @@
 // Stands in for Unity's Transform and RectTransform: a hierarchy with positions summed along the parent chain.
 // A root RectTransform measures as the screen (as a screen-space canvas does); others default to Unity's
 // centre anchors, centre pivot and a 100x100 size.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public partial class Transform : Component, IEnumerable
+	public partial class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -27,7 +26,7 @@ namespace UnityEngine
 			return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 		}
 
-		public Transform parent { get => m_Parent; set => SetParent(value); }
+		public Transform parent => m_Parent;
 		public void SetParent(Transform parent) => SetParent(parent, true);
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
@@ -45,8 +44,6 @@ namespace UnityEngine
 			Engine.Refresh(go);
 		}
 
-		public int childCount => m_Children.Count;
-		public Transform GetChild(int index) => m_Children[index];
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -57,17 +54,13 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
-		public void SetSiblingIndex(int index)
+		public void SetAsLastSibling()
 		{
-			var siblings = m_Parent != null ? m_Parent.m_Children : null;
-			if (siblings == null) return;
-			siblings.Remove(this);
-			siblings.Insert(Mathf.Min(Mathf.Max(index, 0), siblings.Count), this);
+			if (m_Parent == null) return;
+			m_Parent.m_Children.Remove(this);
+			m_Parent.m_Children.Add(this);
 		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 	}
 
 	public partial class RectTransform : Transform

@@ -27,30 +27,20 @@ namespace UnityEngine.UI
 	public partial class Image : MaskableGraphic
 	{
 		[SerializeField] Sprite m_Sprite;
-		[SerializeField] float m_FillAmount = 1;
 		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 		/// <summary>Placeholder sprites have no pixels, so there is no native size to take.</summary>
 		public virtual void SetNativeSize() { }
 	}
 
 	public partial class Selectable : UIBehaviour
 	{
-		[SerializeField] bool m_Interactable = true;
-		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-
-		/// <summary>Interactable itself and not blocked by a CanvasGroup above it.</summary>
+		/// <summary>Not blocked by a CanvasGroup above it.</summary>
 		public virtual bool IsInteractable()
 		{
-			if (!m_Interactable) return false;
 			for (var t = transform; t != null; t = t.parent)
 			{
 				var group = t.GetComponent<CanvasGroup>();
-				if (group != null && group.enabled)
-				{
-					if (!group.interactable) return false;
-					if (group.ignoreParentGroups) break;
-				}
+				if (group != null && group.enabled && !group.interactable) return false;
 			}
 			return true;
 		}
@@ -60,11 +50,11 @@ namespace UnityEngine.UI
 	{
 		[Serializable] public partial class ButtonClickedEvent : UnityEvent { }
 		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-		public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+		public ButtonClickedEvent onClick => m_OnClick;
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) m_OnClick.Invoke();
+			if (IsInteractable()) m_OnClick.Invoke();
 		}
 	}
 
@@ -73,24 +63,19 @@ namespace UnityEngine.UI
 		[Serializable] public partial class SubmitEvent : UnityEvent<string> { }
 		[Serializable] public partial class OnChangeEvent : UnityEvent<string> { }
 
-		[SerializeField] protected Text m_TextComponent;
 		[SerializeField] protected Graphic m_Placeholder;
-		[SerializeField] int m_CharacterLimit;
 		[SerializeField] protected string m_Text = "";
-		public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
 		public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
-		public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+		public SubmitEvent onEndEdit { get; } = new SubmitEvent();
+		public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
 
-		/// <summary>Cut to characterLimit; a change raises onValueChanged.</summary>
+		/// <summary>A change raises onValueChanged.</summary>
 		public string text
 		{
 			get => m_Text;
 			set
 			{
 				value = value ?? "";
-				if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
 				if (m_Text == value) return;
 				m_Text = value;
 				UpdateLabel();
@@ -101,7 +86,6 @@ namespace UnityEngine.UI
 		void OnEnable() => UpdateLabel();
 		void UpdateLabel()
 		{
-			if (m_TextComponent != null) m_TextComponent.text = m_Text;
 			if (m_Placeholder != null) m_Placeholder.enabled = m_Text == "";
 		}
 	}

@@ -3,33 +3,26 @@ using System.IO;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 [Collection("Game")]
-public class MenuTests
+public class MenuTests : GameFixture
 {
-	static AY_ViewManager vm { get { return AY_ViewManager.main; } }
-	static Player player { get { return GameApp.player; } }
-
 	/// <summary>
 	/// A new run of a player who finished the tutorial and the practice levels; the game opens
 	/// PackScreen. beforeStart runs after GameApp.Awake (data loaded), before its Start.
 	/// </summary>
-	static void StartGame(Action beforeStart = null, bool newModeShown = true)
+	static void StartPackScreen(Action beforeStart = null, bool newModeShown = true)
 	{
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
-		GameApp.player = new Player();
-		GameApp.levelMgr = new LevelMgr();
-		new GameObject("GameApp").AddComponent<GameApp>();
-		player.SetMeData("prac_proc_recorder", "tutor_top_level", 2);
-		GameCheat.ExecuteCheatCode("gotolevel999", false);
-		player.SetMeData("app_recorder", "new_mode_shown", newModeShown);
-		if (beforeStart != null) beforeStart();
-		Steps(5);
-		Assert.Equal("PackScreen", vm.GetCurrScreen().viewName);
+		StartGame(() =>
+		{
+			player.SetMeData("prac_proc_recorder", "tutor_top_level", 2);
+			GameCheat.ExecuteCheatCode("gotolevel999", false);
+			player.SetMeData("app_recorder", "new_mode_shown", newModeShown);
+			if (beforeStart != null) beforeStart();
+		});
+		Assert.Equal("PackScreen", Screen);
 	}
 
 	/// <summary>Saved progress: the daily mode began on an earlier day and its first level is won.</summary>
@@ -38,27 +31,6 @@ public class MenuTests
 		player.SetMeData("app_recorder", "daily_begin_date", DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd"));
 		player.SaveProcessState(player.GetFirstDate(), 1, ProcState.Finished);
 	}
-
-	static void Steps(int n)
-	{
-		for (int i = 0; i < n; i++) Engine.Step(1 / 30f);
-	}
-
-	static GameObject Find(string path)
-	{
-		Transform t = vm.transform.Find(path);
-		Assert.True(t != null, "no " + path);
-		return t.gameObject;
-	}
-
-	static void Click(string path)
-	{
-		ExecuteEvents.Execute(Find(path), new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-		Steps(3);
-	}
-
-	static string Screen { get { return vm.GetCurrScreen().viewName; } }
-	static string Dialog { get { return vm.GetCurrDialogName(); } }
 
 	[Fact]
 	public void EveryViewTheCodeOpensLoads()
@@ -83,7 +55,7 @@ public class MenuTests
 	[Fact]
 	public void DailyPathPlaysTodaysLevelAndRecordsItsWin()
 	{
-		StartGame(FirstDailyDoneEarlier);
+		StartPackScreen(FirstDailyDoneEarlier);
 		Click("PackScreen/PackList/FreeWorkoutItem/BtnPlay");
 		Assert.Equal("GroupScreen", Screen);
 		Assert.Equal(DateTime.Today, player.selectedDate);
@@ -98,12 +70,15 @@ public class MenuTests
 		Click("PlayScreen/BtnHint");
 		Steps(150);
 		Assert.Equal(ProcState.Finished, player.ReadProcessState(DateTime.Today, 1));
+		Assert.Equal("FinishDailyDialog", Dialog);
+		Click("FinishDailyDialog/BtnAfterFinishDaily");
+		Assert.Equal("GroupScreen", Screen);
 	}
 
 	[Fact]
 	public void NewUserSeesNewModeOnceThenTheFirstDailyWithItsBonusAfterTheWin()
 	{
-		StartGame(null, false);
+		StartPackScreen(null, false);
 		Assert.Equal("NewModeDialog", Dialog);
 		Click("NewModeDialog/BtnOK");
 		Assert.Equal("", Dialog);
@@ -129,7 +104,7 @@ public class MenuTests
 	[Fact]
 	public void ADateWithoutDailyLevelsShowsLevelOutOfRangeAndStaysOnPackScreen()
 	{
-		StartGame(() =>
+		StartPackScreen(() =>
 		{
 			foreach (PackInfo pack in GameApp.levelMgr.packs) pack.beginDate = DateTime.Today.AddDays(-200);
 			FirstDailyDoneEarlier();
@@ -146,7 +121,7 @@ public class MenuTests
 	[InlineData(true)]
 	public void BonusGroupOpensAfterARewardedVideoOrTheVideoCheat(bool cheat)
 	{
-		StartGame(() =>
+		StartPackScreen(() =>
 		{
 			FirstDailyDoneEarlier();
 			player.SaveProcessState(DateTime.Today, 1, ProcState.Finished);
@@ -181,7 +156,7 @@ public class MenuTests
 	[Fact]
 	public void LockedPackOffersPurchaseThatFailsUnpaidAndATrialThatOpensIt()
 	{
-		StartGame();
+		StartPackScreen();
 		Assert.Equal("LOCKED", Find("PackScreen/PackList/Pack2/Info").GetComponent<Text>().text);
 		Click("PackScreen/PackList/Pack2/BtnItem");
 		Assert.Equal("SubscribeDialog", Dialog);
@@ -213,7 +188,7 @@ public class MenuTests
 	[Fact]
 	public void ShopPurchaseFailsUnpaidThenTryAgainAndCancel()
 	{
-		StartGame();
+		StartPackScreen();
 		int hints = AY_ItemMgr.GetItemCount("hint");
 		Click("PackScreen/BtnShop");
 		Assert.Equal("ShopDialog", Dialog);
@@ -236,7 +211,7 @@ public class MenuTests
 	[Fact]
 	public void SettingsSaveSoundAndShowCheatAfterThirtyQuickTaps()
 	{
-		StartGame();
+		StartPackScreen();
 		Click("PackScreen/BtnSetting");
 		Assert.Equal("SettingDialog", Dialog);
 		Assert.Equal("SOUND ON", Find("SettingDialog/SoundToggle/Text").GetComponent<Text>().text);
@@ -266,7 +241,7 @@ public class MenuTests
 	[Fact]
 	public void RedeemCodeIsFilteredAndRestoresALevel()
 	{
-		StartGame();
+		StartPackScreen();
 		Click("PackScreen/BtnSetting");
 		Click("SettingDialog/BtnRedeem");
 		Assert.Equal("RedeemDialog", Dialog);
@@ -287,7 +262,7 @@ public class MenuTests
 	[Fact]
 	public void InviteConnectsFirstThenOpensInviteDialogAndLogoutSignsOut()
 	{
-		StartGame();
+		StartPackScreen();
 		Click("PackScreen/BtnSetting");
 		Assert.False(Find("SettingDialog/BtnLogout").activeSelf);
 		Click("SettingDialog/BtnInvite");
@@ -317,7 +292,7 @@ public class MenuTests
 	[Fact]
 	public void LeaderBoardNeedsSignInAndListsTheUser()
 	{
-		StartGame();
+		StartPackScreen();
 		Click("PackScreen/BtnLeaderBoard");
 		Assert.Equal("FBDialog", Dialog);
 		Click("FBDialog/BtnConnectFB");
@@ -331,7 +306,7 @@ public class MenuTests
 	[Fact]
 	public void PracticePackLeadsToItsLevelsAndALevel()
 	{
-		StartGame();
+		StartPackScreen();
 		Click("PackScreen/BtnPractice");
 		Assert.Equal("PracPackScreen", Screen);
 		Assert.Equal("3/3", Find("PracPackScreen/PackList/PracPack1/Info").GetComponent<Text>().text);

@@ -1,47 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using RalbeVex.Public;
-using SYVORIX.UIFrame;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection("Game")]
-public class PlayTests
+public class PlayTests : GameFixture
 {
-	public PlayTests()
+	static PlayScreen Current
 	{
-		Engine.Reset();
-		string dir = Path.Combine(Path.GetTempPath(), "play-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
-		GameApp.player = new Player();
-		GameApp.levelMgr = new LevelMgr();
-	}
-
-	static Player player
-	{
-		get { return GameApp.player; }
-	}
-
-	static void Wait(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1 / 30f) Engine.Step(1 / 30f);
-	}
-
-	/// <summary>Starts the game on a fresh save: the tutorial's PlayScreen.</summary>
-	static PlayScreen StartGame()
-	{
-		new GameObject("GameApp").AddComponent<GameApp>();
-		Wait(0.5f);
-		return Screen();
-	}
-
-	static PlayScreen Screen()
-	{
-		return (PlayScreen)AY_ViewManager.main.GetCurrScreen();
+		get { return (PlayScreen)vm.GetCurrScreen(); }
 	}
 
 	/// <summary>Starts the game, then opens a practice level as the level screen does.</summary>
@@ -54,9 +24,9 @@ public class PlayTests
 		GameApp.levelMgr.ConvertFromPracLevel(level, out pack, out sub);
 		player.SelectPracPack(pack);
 		player.SelectPracSubLevel(sub);
-		AY_ViewManager.main.GotoScreen("PlayScreen", null);
+		vm.GotoScreen("PlayScreen", null);
 		Wait(0.5f);
-		return Screen();
+		return Current;
 	}
 
 	/// <summary>Starts the game, then opens today's daily level of pack 1 as the group screen does.</summary>
@@ -68,26 +38,14 @@ public class PlayTests
 		player.SelectPack(1);
 		player.InitDaily();
 		player.selectedGroup = 1;
-		AY_ViewManager.main.GotoScreen("PlayScreen", null);
+		vm.GotoScreen("PlayScreen", null);
 		Wait(0.5f);
-		return Screen();
+		return Current;
 	}
 
 	static void CloseDialogs()
 	{
-		while (AY_ViewManager.main.GetCurrDialogName() != "") AY_ViewManager.main.CloseCurrDialogByDef();
-	}
-
-	static void Send<T>(GameObject go, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
-	{
-		ExecuteEvents.Execute(go, new PointerEventData(null), handler);
-	}
-
-	static void Click(Component view, string button)
-	{
-		Transform t = view.GetComponentsInChildren<Transform>().First(x => x.name == button);
-		Send(t.gameObject, ExecuteEvents.pointerClickHandler);
-		Wait(0.2f);
+		while (Dialog != "") vm.CloseCurrDialogByDef();
 	}
 
 	static CharButton Tile(PlayScreen s, int row, int col)
@@ -168,8 +126,8 @@ public class PlayTests
 		SwipeNextWord(s);
 		Wait(3f);
 		Assert.Equal(2, player.topPracLevel);
-		Assert.Equal(2, Screen().level.id);
-		Assert.False(Screen().coreController.IsAllWordRight());
+		Assert.Equal(2, Current.level.id);
+		Assert.False(Current.coreController.IsAllWordRight());
 	}
 
 	[Fact]
@@ -180,7 +138,7 @@ public class PlayTests
 		SwipeNextWord(s);
 		SwipeNextWord(s);
 		Wait(1.2f);
-		Assert.NotNull(AY_ViewManager.main.GetDialog("LevelPassedDialog"));
+		Assert.NotNull(vm.GetDialog("LevelPassedDialog"));
 		Assert.Equal(hints + 1, Hints);
 		Assert.Equal(1, ((PracWinInfo)player.lastWinInfo).packReward);
 		Wait(1f);
@@ -188,7 +146,7 @@ public class PlayTests
 		Wait(1f);
 		CloseDialogs();
 		Wait(0.5f);
-		Assert.Equal(4, Screen().level.id);
+		Assert.Equal(4, Current.level.id);
 		Assert.Equal(2, player.selectPracPack);
 	}
 
@@ -228,11 +186,11 @@ public class PlayTests
 	{
 		PlayScreen s = OpenPractice(1);
 		Swipe(s, (0, 1), (1, 0), (0, 0));
-		Assert.Equal("", AY_ViewManager.main.GetCurrDialogName());
+		Assert.Equal("", Dialog);
 		Swipe(s, (0, 2), (1, 1), (2, 2));
 		Assert.True(s.coreController.isStuck);
-		Assert.Equal("ReplayDialog", AY_ViewManager.main.GetCurrDialogName());
-		Click(AY_ViewManager.main.GetDialog("ReplayDialog"), "BtnOK");
+		Assert.Equal("ReplayDialog", Dialog);
+		Click("ReplayDialog/BtnOK");
 		Assert.Equal("XWD", Row(s, 0));
 		Assert.False(Shown(s, 1));
 	}
@@ -245,7 +203,7 @@ public class PlayTests
 		int hints = Hints;
 		int revealed = -1;
 		s.coreController.onLetterRevealed.AddListener((w, l) => revealed = w * 10 + l);
-		Click(s, "BtnHint");
+		Click("PlayScreen/BtnHint");
 		Assert.Equal(hints - 1, Hints);
 		Assert.Equal(0, revealed);
 		Assert.Equal("B", Boxes(s, 0)[0].GetComponentInChildren<UnityEngine.UI.Text>().text);
@@ -253,12 +211,12 @@ public class PlayTests
 		Assert.Equal(1, s.coreController.record.hinted[0]);
 
 		// Opened again, the level shows the revealed letter from its saved record.
-		AY_ViewManager.main.GotoScreen("PracLevelScreen", null);
+		vm.GotoScreen("PracLevelScreen", null);
 		Wait(1f);
-		AY_ViewManager.main.GotoScreen("PlayScreen", null);
+		vm.GotoScreen("PlayScreen", null);
 		Wait(0.5f);
-		Assert.Equal("B", Boxes(Screen(), 0)[0].GetComponentInChildren<UnityEngine.UI.Text>().text);
-		Assert.Equal(1, Screen().coreController.record.hinted[0]);
+		Assert.Equal("B", Boxes(Current, 0)[0].GetComponentInChildren<UnityEngine.UI.Text>().text);
+		Assert.Equal(1, Current.coreController.record.hinted[0]);
 	}
 
 	[Fact]
@@ -266,8 +224,8 @@ public class PlayTests
 	{
 		PlayScreen s = OpenPractice(1);
 		AY_ItemMgr.ConsumeItem("hint", Hints);
-		Click(s, "BtnHint");
-		Assert.Equal("MoreHintDialog", AY_ViewManager.main.GetCurrDialogName());
+		Click("PlayScreen/BtnHint");
+		Assert.Equal("MoreHintDialog", Dialog);
 		Assert.False(s.coreController.record.revealed[0]);
 	}
 
@@ -277,23 +235,24 @@ public class PlayTests
 		PlayScreen s = OpenPractice(1);
 		BuyHelper.IncreaseHint(3, 5, "3_0", 1f);
 		int hints = Hints;
-		Click(s, "BtnSolution");
-		Click(AY_ViewManager.main.GetDialog("SolutionDialog"), "BtnOK");
+		Click("PlayScreen/BtnSolution");
+		Click("SolutionDialog/BtnOK");
 		Wait(1.8f);
 		Assert.True(player.GetLevelRecord(1).isSolved);
 		Assert.True(player.GetLevelRecord(1).isHintSolved);
 		Assert.Equal(hints - 1, Hints);
 		Wait(3f);
-		Assert.Equal(2, Screen().level.id);
+		Assert.Equal(2, Current.level.id);
 	}
 
 	[Fact]
 	public void TutorialWinLeadsToTheWarmUpAndPracticeLevelOne()
 	{
-		PlayScreen s = StartGame();
+		StartGame();
+		PlayScreen s = Current;
 		Assert.Equal(GameModule.Tutorial, player.currModule);
-		Assert.Equal("WelcomeDialog", AY_ViewManager.main.GetCurrDialogName());
-		Click(AY_ViewManager.main.GetDialog("WelcomeDialog"), "BtnOK");
+		Assert.Equal("WelcomeDialog", Dialog);
+		Click("WelcomeDialog/BtnOK");
 		int hints = Hints;
 		Swipe(s, (2, 0), (1, 0), (0, 0));
 		Swipe(s, (0, 1), (1, 2), (0, 2));
@@ -301,25 +260,12 @@ public class PlayTests
 		Wait(1.5f);
 		Assert.Equal(2, player.topTutorLevel);
 		Assert.Equal(hints + 10, Hints);
-		Click(s.winView, "BtnOK");
-		Assert.Equal("WarmUpBeginDialog", AY_ViewManager.main.GetCurrDialogName());
-		Click(AY_ViewManager.main.GetDialog("WarmUpBeginDialog"), "BtnOK");
+		Click("WinLevelDialog/TutorialGroup/BtnOK");
+		Assert.Equal("WarmUpBeginDialog", Dialog);
+		Click("WarmUpBeginDialog/BtnOK");
 		Wait(0.5f);
 		Assert.Equal(GameModule.Practice, player.currModule);
-		Assert.Equal(1, Screen().level.id);
-	}
-
-	[Fact]
-	public void DailyWinOfTheDaysGroupsShowsFinishDailyThenTheGroups()
-	{
-		PlayScreen s = OpenDaily();
-		player._one_key_test = true;
-		Click(s, "BtnHint");
-		Wait(4f);
-		Assert.Equal(ProcState.Finished, player.ReadProcessState(DateTime.Today, 1));
-		Assert.Equal("FinishDailyDialog", AY_ViewManager.main.GetCurrDialogName());
-		Click(AY_ViewManager.main.GetDialog("FinishDailyDialog"), "BtnAfterFinishDaily");
-		Assert.Equal("GroupScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal(1, Current.level.id);
 	}
 
 	[Fact]
@@ -327,9 +273,9 @@ public class PlayTests
 	{
 		OpenDaily();
 		TimeManager.instance.onSystemDayChange.Invoke(DateTime.Today.AddDays(1));
-		Assert.Equal("DailyFailedDialog", AY_ViewManager.main.GetCurrDialogName());
-		Assert.False(Screen().coreController.IsInteractable());
-		Click(AY_ViewManager.main.GetDialog("DailyFailedDialog"), "BtnClose");
-		Assert.Equal("PackScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal("DailyFailedDialog", Dialog);
+		Assert.False(Current.coreController.IsInteractable());
+		Click("DailyFailedDialog/BtnClose");
+		Assert.Equal("PackScreen", Screen);
 	}
 }

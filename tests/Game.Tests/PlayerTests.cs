@@ -1,40 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using RalbeVex.Public;
 using SimpleJSON;
-using SYVORIX.UIFrame;
 using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
-public class PlayerTests
+public class PlayerTests : GameFixture
 {
-	public PlayerTests()
-	{
-		Engine.Reset();
-		string dir = Path.Combine(Path.GetTempPath(), "player-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
-		GameApp.player = new Player();
-		GameApp.levelMgr = new LevelMgr();
-	}
-
-	static Player player
-	{
-		get { return GameApp.player; }
-	}
-
 	static LevelMgr levelMgr
 	{
 		get { return GameApp.levelMgr; }
-	}
-
-	static GameApp StartGame()
-	{
-		GameApp app = new GameObject("GameApp").AddComponent<GameApp>();
-		for (int i = 0; i < 15; i++) Engine.Step(1 / 30f);
-		return app;
 	}
 
 	[Theory]
@@ -48,7 +24,7 @@ public class PlayerTests
 
 		StartGame();
 
-		Assert.Equal(screen, AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal(screen, Screen);
 		Assert.Equal(module, player.currModule);
 		if (module == GameModule.Practice)
 		{
@@ -136,16 +112,19 @@ public class PlayerTests
 		try
 		{
 			int hints = AY_ItemMgr.GetItemCount("hint");
+			GameCheat.ExecuteCheatCode("buyfree", false);
 			BuyHelper.BuyHint("hint_1");
 			Assert.Single(results);
 			Assert.Equal(1, results[0][0]);
 			int buyId = results[0][1];
 			Assert.Equal(hints, AY_ItemMgr.GetItemCount("hint"));
+			Assert.False(AY_AdsUtils.IsRemoveAds());
 
 			AY_IAPMgr.SetTestAnswer(0);
 			BuyHelper.TryBuyAgain(buyId);
 			Assert.Equal(new[] { 0, buyId }, results[1]);
 			Assert.Equal(hints + int.Parse(AY_IAPMgr.GetIapData("hint_1", "count")), AY_ItemMgr.GetItemCount("hint"));
+			Assert.True(AY_AdsUtils.IsRemoveAds());
 
 			BuyHelper.BuyHint("hint_2");
 			int secondId = results[2][1];
@@ -156,6 +135,7 @@ public class PlayerTests
 		}
 		finally
 		{
+			GameCheat.ExecuteCheatCode("buyfreeclose", false);
 			BuyHelper.onBuyResult.RemoveListener(listener);
 		}
 	}
@@ -210,7 +190,7 @@ public class PlayerTests
 		var record = new LevelRecord { hinted = new[] { 2, 0, 1 }, revealed = new[] { true, true, false, false, true }, isSolved = true };
 		player.SaveLevelRecord(42, record);
 
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir + "-other");
+		NewSaveDir();
 		Assert.Null(player.GetLevelRecord(42));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
 		GameApp.player = new Player();

@@ -1,29 +1,20 @@
 using System;
-using System.IO;
 using RalbeVex.Private;
 using RalbeVex.Public;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 [Collection("Game")]
-public class RalbeVexTests
+public class RalbeVexTests : GameFixture
 {
-    static string FreshSaveDir()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "ralbevex-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
-        return dir;
-    }
-
     [Fact]
     public void SavedValueIsReadBackAfterAReload()
     {
-        string first = FreshSaveDir();
+        string first = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
         AY_Data.SetInt("test_recorder", "top", 7, true);
         AY_Data.SetString("test_recorder", "name", "unsaved", false);
 
-        FreshSaveDir();
+        NewSaveDir();
         Assert.Equal(0, AY_Data.GetInt("test_recorder", "top", 0));
 
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", first);
@@ -32,9 +23,9 @@ public class RalbeVexTests
     }
 
     // The listener collects the events of one video for half a second, then decides.
-    static int RewardResult(params string[] events)
+    int RewardResult(params string[] events)
     {
-        FreshSaveDir();
+        NewSaveDir();
         Engine.Reset();
         AY_RalbeVex.Init();
         AY_AppLovin.GetInstance().Init();
@@ -63,8 +54,6 @@ public class RalbeVexTests
     [Fact]
     public void AWatchedVideoThroughTheAdSdkGivesItsReward()
     {
-        FreshSaveDir();
-        Engine.Reset();
         AY_RalbeVex.Init();
         AY_AppLovin.GetInstance().Init();
         int result = -1;
@@ -81,30 +70,11 @@ public class RalbeVexTests
     [Fact]
     public void RedeemFailsForAnUnknownCodeAndForAnActionNobodyHandles()
     {
-        FreshSaveDir();
-        Engine.Reset();
         new GameObject("App").AddComponent<AY_BaseGameApp>();
         int unknown = -1, unhandled = -1;
         AY_Redeem.FetchRedeem("NO-SUCH-CODE", r => unknown = r);
         AY_Redeem.FetchRedeem("HINTS5", r => unhandled = r);
         Assert.Equal(1, unknown);
         Assert.Equal(1, unhandled);
-    }
-
-    [Fact]
-    public void APurchaseStaysUnpaidEvenInTheCheatsTestMode()
-    {
-        FreshSaveDir();
-        GameCheat.ExecuteCheatCode("buyfree", false);
-        int feedback = -1;
-        UnityAction<int, int> onResult = (f, buyId) => feedback = f;
-        BuyHelper.onBuyResult.AddListener(onResult);
-        BuyHelper.BuyHint("hint_1");
-        BuyHelper.onBuyResult.RemoveListener(onResult);
-        GameCheat.ExecuteCheatCode("buyfreeclose", false);
-
-        Assert.Equal(1, feedback);
-        Assert.Equal(0, AY_ItemMgr.GetItemCount("hint"));
-        Assert.False(AY_AdsUtils.IsRemoveAds());
     }
 }

@@ -70,14 +70,12 @@ public class UifReceiver : MonoBehaviour
 }
 
 [Collection("Game")]
-public class UIFrameTests
+public class UIFrameTests : GameFixture
 {
 	static readonly string Res = Path.Combine(AppContext.BaseDirectory, "Resources");
-	AY_ViewManager vm;
 
 	public UIFrameTests()
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
 		Directory.CreateDirectory(Path.Combine(Res, "Views"));
 		Directory.CreateDirectory(Path.Combine(Res, "Prefabs"));
 		Write("Views/UifA", "{ \"name\": \"UifA\", \"components\": [ {\"type\": \"UifScreen\"}, {\"type\": \"UifAttachment\"}, {\"type\": \"UifClip\"} ], " +
@@ -86,9 +84,8 @@ public class UIFrameTests
 		Write("Views/UifB", "{ \"name\": \"UifB\", \"components\": [ {\"type\": \"UifScreen\"} ] }");
 		Write("Views/UifDialog", "{ \"name\": \"UifDialog\", \"components\": [ {\"type\": \"UifDialog\"} ] }");
 		Write("Prefabs/UifItem", "{ \"name\": \"UifItem\", \"components\": [ {\"type\": \"UifItemView\"} ] }");
-		Engine.Reset();
 		UifLog.lines.Clear();
-		vm = new GameObject("Canvas").AddComponent<AY_ViewManager>();
+		new GameObject("Canvas").AddComponent<AY_ViewManager>();
 	}
 
 	static void Write(string path, string json)
@@ -98,12 +95,12 @@ public class UIFrameTests
 
 	static void Click(Component c)
 	{
-		ExecuteEvents.Execute(c.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+		Send(c.gameObject, ExecuteEvents.pointerClickHandler);
 	}
 
-	UifScreen Screen(string name)
+	static UifScreen OpenScreenA()
 	{
-		vm.defaultViewName = name;
+		vm.defaultViewName = "UifA";
 		vm.Init();
 		Engine.Step(0.02f);
 		UifLog.lines.Clear();
@@ -113,9 +110,14 @@ public class UIFrameTests
 	[Fact]
 	public void ScreenChangeCallsOldThenNewAndEntersOnlyOnceTheScreenReportsBack()
 	{
-		UifScreen a = Screen("UifA");
+		vm.defaultViewName = "UifA";
+		vm.Init();
+		Engine.Step(0.02f);
+		Assert.Equal(new[] { "UifA.OnInit", "att.Init", "UifA.OnLoad ", "att.Load", "UifA.OnEnterBegin", "UifA.OnEnterEnd", "att.EnterEnd", "clip.Play enter" }, UifLog.lines);
+		UifScreen a = (UifScreen)vm.GetCurrScreen();
 		Assert.Equal("UifA", a.name);
 
+		UifLog.lines.Clear();
 		vm.GotoScreen("UifB", vm.GetEffectParam("UifB", "UifA"), "x");
 		UifScreen b = (UifScreen)vm.GetCurrScreen();
 		b.holdLoad = true;
@@ -130,18 +132,9 @@ public class UIFrameTests
 	}
 
 	[Fact]
-	public void FirstScreenTellsItsAttachmentsAndClips()
-	{
-		vm.defaultViewName = "UifA";
-		vm.Init();
-		Engine.Step(0.02f);
-		Assert.Equal(new[] { "UifA.OnInit", "att.Init", "UifA.OnLoad ", "att.Load", "UifA.OnEnterBegin", "UifA.OnEnterEnd", "att.EnterEnd", "clip.Play enter" }, UifLog.lines);
-	}
-
-	[Fact]
 	public void DialogOverScreenTakesInputAndBackKeyUntilItCloses()
 	{
-		UifScreen a = Screen("UifA");
+		UifScreen a = OpenScreenA();
 		int closed = -1;
 		vm.PopupDialogByDef("UifDialog", "arg");
 		UifDialog d = (UifDialog)vm.GetDialog("UifDialog");
@@ -166,7 +159,7 @@ public class UIFrameTests
 	[Fact]
 	public void ClicksReachNamedHandlersInstanceAndStaticUnlessInputIsDisabled()
 	{
-		UifScreen a = Screen("UifA");
+		UifScreen a = OpenScreenA();
 		Click(a.transform.Find("BtnGo"));
 		Click(a.transform.Find("BtnStatic"));
 		Assert.Equal(new[] { "go BtnGo", "static" }, UifLog.lines);
@@ -180,7 +173,7 @@ public class UIFrameTests
 	[Fact]
 	public void NormalCloseStopsWhenABeginCloseListenerCancels()
 	{
-		Screen("UifA");
+		OpenScreenA();
 		vm.PopupDialogByDef("UifDialog");
 		UifDialog d = (UifDialog)vm.GetDialog("UifDialog");
 		int began = -1, closed = -1;
@@ -226,7 +219,7 @@ public class UIFrameTests
 	[Fact]
 	public void GridViewHandsItemsTheirDataAndRaisesClicksOnInteractableOnes()
 	{
-		UifScreen a = Screen("UifA");
+		UifScreen a = OpenScreenA();
 		AY_GridView grid = a.GetComponentInChildren<AY_GridView>();
 		grid.Init();
 		var clicked = new List<int>();

@@ -19,17 +19,13 @@ namespace RalbeVex.Public
         /// </summary>
         public static void PlaySound(string soundName)
         {
-            if (soundMute)
-            {
-                return;
-            }
-            if (AY_Utils.IsDevice())
-            {
-                AY_Android.PlaySound(soundName);
-            }
-            else
+            if (!AY_Utils.IsDevice())
             {
                 PlaySoundByUnity(soundName);
+            }
+            else if (!soundMute)
+            {
+                AY_Android.PlaySound(soundName);
             }
         }
 

@@ -76,12 +76,6 @@ namespace RalbeVex.Public
             return node == null ? defaultValue : node.AsInt;
         }
 
-        public static float GetFloat(string category, string key, float defaultValue)
-        {
-            JSONNode node = GetRoot(category)[key];
-            return node == null ? defaultValue : node.AsFloat;
-        }
-
         public static bool GetBool(string category, string key, bool defaultValue)
         {
             JSONNode node = GetRoot(category)[key];
@@ -96,26 +90,22 @@ namespace RalbeVex.Public
 
         public static void SetInt(string category, string key, int value, bool save)
         {
-            GetRoot(category)[key] = value;
-            if (save) Save(category);
+            SetJsonNode(category, key, value, save);
         }
 
         public static void SetFloat(string category, string key, float value, bool save)
         {
-            GetRoot(category)[key] = value;
-            if (save) Save(category);
+            SetJsonNode(category, key, value, save);
         }
 
         public static void SetBool(string category, string key, bool value, bool save)
         {
-            GetRoot(category)[key] = value;
-            if (save) Save(category);
+            SetJsonNode(category, key, value, save);
         }
 
         public static void SetString(string category, string key, string value, bool save)
         {
-            GetRoot(category)[key] = value;
-            if (save) Save(category);
+            SetJsonNode(category, key, value, save);
         }
 
         public static void SetJsonNode(string category, string key, JSONNode value, bool save)

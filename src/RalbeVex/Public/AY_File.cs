@@ -30,7 +30,6 @@ namespace RalbeVex.Public
 
         public static void WriteText(string path, string text)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, text);
         }
     }

@@ -13,7 +13,6 @@ namespace RalbeVex.Public
         {
             AY_Data.AddResourceCategory(AY_Const.CATEG_APP_PARAMS, "Data/appparams");
             AY_Data.AddResourceCategory(AY_Const.CATEG_CFG, "Data/appcfg");
-            IsJustUpdated();
         }
 
         /// <summary>

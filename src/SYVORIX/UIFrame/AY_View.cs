@@ -49,13 +49,13 @@ namespace SYVORIX.UIFrame
         /// </summary>
         public bool IsInteractable()
         {
-            return !_disabled && viewManager != null && viewManager.AcceptsInput(this);
+            return !_disabled && viewManager.AcceptsInput(this);
         }
 
         protected void SetDisable(float duration = 0)
         {
             _disabled = true;
-            if (viewManager != null) viewManager.RefreshInput();
+            viewManager.RefreshInput();
             if (_enableCoroutine != null)
             {
                 StopCoroutine(_enableCoroutine);
@@ -70,7 +70,7 @@ namespace SYVORIX.UIFrame
         protected void SetEnable()
         {
             _disabled = false;
-            if (viewManager != null) viewManager.RefreshInput();
+            viewManager.RefreshInput();
         }
 
         internal void SetInputGroup(bool on)

@@ -30,11 +30,9 @@ namespace SYVORIX.UIFrame
         private readonly Dictionary<string, List<KeyValuePair<AY_View, UnityAction>>> _listeners =
             new Dictionary<string, List<KeyValuePair<AY_View, UnityAction>>>();
 
-        /// <summary>The canvas is the stage, 1080 x 1920.</summary>
         void Awake()
         {
             main = this;
-            ((RectTransform)transform).sizeDelta = new Vector2(1080, 1920);
         }
 
         void OnDestroy()
@@ -247,8 +245,8 @@ namespace SYVORIX.UIFrame
         internal bool AcceptsInput(AY_View view)
         {
             if (view == _hud) return true;
-            if (_disabled || (_hud != null && _hud.gameObject.activeSelf)) return false;
-            AY_View top = _dialogs.Count > 0 ? _dialogs[_dialogs.Count - 1] : (AY_View)_screen;
+            if (InputBlocked()) return false;
+            AY_View top = TopView();
             AY_ScreenView parent = view.parentView;
             if (parent != null)
             {
@@ -256,6 +254,17 @@ namespace SYVORIX.UIFrame
                     && (view.ignoreParentInteractable || !parent.disabled);
             }
             return view == top && (_screen != view || _screen.subViews.Count == 0);
+        }
+
+        private bool InputBlocked()
+        {
+            return _disabled || (_hud != null && _hud.gameObject.activeSelf);
+        }
+
+        /// <summary>The top dialog, or else the screen.</summary>
+        private AY_View TopView()
+        {
+            return _dialogs.Count > 0 ? _dialogs[_dialogs.Count - 1] : (AY_View)_screen;
         }
 
         #endregion
@@ -288,8 +297,8 @@ namespace SYVORIX.UIFrame
         /// </summary>
         public void OnBackKey()
         {
-            if (_disabled || (_hud != null && _hud.gameObject.activeSelf)) return;
-            AY_View top = _dialogs.Count > 0 ? _dialogs[_dialogs.Count - 1] : (AY_View)_screen;
+            if (InputBlocked()) return;
+            AY_View top = TopView();
             if (top != null) AY_View.Call(top, "OnAndroidBackClick");
         }
 
