@@ -142,6 +142,8 @@ public class PlayTests : GameFixture
 		Assert.Equal(hints + 1, Hints);
 		Assert.Equal(1, ((PracWinInfo)player.lastWinInfo).packReward);
 		Wait(1f);
+		// Pack 1 is not in req_rate_packs, and the questionnaire is on and not done yet.
+		Assert.Equal("QuestionnaireDialog", vm.GetCurrDialogName());
 		CloseDialogs();
 		Wait(1f);
 		CloseDialogs();
