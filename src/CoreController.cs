@@ -485,7 +485,9 @@ public class CoreController : MonoBehaviour
 	public bool RevealLetter()
 	{
 		if (!IsInteractable()) return false;
-		foreach (int w in WordsLeft())
+		List<int> left = WordsLeft();
+		Solution(left);
+		foreach (int w in left)
 		{
 			for (int k = 0; k < _level.words[w].Length; k++)
 			{
@@ -575,13 +577,35 @@ public class CoreController : MonoBehaviour
 		}
 	}
 
-	private List<List<CharVector2>> Solution(List<int> left)
+	/// <summary>
+	/// LevelFactory's paths of the words left, in the order of "left". When the listed order has no
+	/// solution the other orders are tried, and "left" is put in the first order that solves.
+	/// </summary>
+	private List<List<CharVector2>> Solution(List<int> left, int fixedCount = 0)
 	{
 		if (left.Count == 0) return null;
-		string[] words = new string[left.Count];
-		for (int i = 0; i < left.Count; i++) words[i] = _level.words[left[i]];
-		List<List<CharVector2>> result = null;
-		return LevelFactory.GetSimpleLevelSolutionEntrance(ref result, words, _map, _size, _level.arrayType) ? result : null;
+		if (fixedCount == left.Count)
+		{
+			List<string> words = new List<string>();
+			for (int i = 0; i < left.Count; i++) words.Add(_level.words[left[i]]);
+			List<List<CharVector2>> result = new List<List<CharVector2>>();
+			return LevelFactory.GetSimpleLevelSolution(ref result, ref words, _map, _size, _level.arrayType) ? result : null;
+		}
+		for (int i = fixedCount; i < left.Count; i++)
+		{
+			Swap(left, fixedCount, i);
+			List<List<CharVector2>> paths = Solution(left, fixedCount + 1);
+			if (paths != null) return paths;
+			Swap(left, fixedCount, i);
+		}
+		return null;
+	}
+
+	private static void Swap(List<int> list, int a, int b)
+	{
+		int t = list[a];
+		list[a] = list[b];
+		list[b] = t;
 	}
 	#endregion
 

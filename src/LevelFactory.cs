@@ -680,8 +680,7 @@ public class LevelFactory : MonoBehaviour
 				restList.Clear();
 				start = initPosList[0];
 				restList.Add(start);
-				// The honeycomb rule is never applied here, whatever type was passed.
-				if (FindSingleWord(map, size, words[i], restList, 0, start, CharArrayType.Square))
+				if (FindSingleWord(map, size, words[i], restList, 0, start, type))
 				{
 					return false;
 				}
@@ -695,7 +694,7 @@ public class LevelFactory : MonoBehaviour
 	public static bool FindSingleWord(char[,] map, int size, string word, List<CharVector2> wordPosList, int BeforeCharIndex, CharVector2 ParentPos, CharArrayType type = CharArrayType.Square)
 	{
 		List<CharVector2> childList = new List<CharVector2>();
-		GetCharAround(ref childList, ref wordPosList, ParentPos, word[BeforeCharIndex + 1], map, size, CharArrayType.Square);
+		GetCharAround(ref childList, ref wordPosList, ParentPos, word[BeforeCharIndex + 1], map, size, type);
 		if (childList.Count == 0)
 		{
 			return false;
@@ -712,7 +711,7 @@ public class LevelFactory : MonoBehaviour
 			}
 			else
 			{
-				if (FindSingleWord(map, size, word, wordPosList, BeforeCharIndex + 1, child, CharArrayType.Square))
+				if (FindSingleWord(map, size, word, wordPosList, BeforeCharIndex + 1, child, type))
 				{
 					return true;
 				}
@@ -760,8 +759,7 @@ public class LevelFactory : MonoBehaviour
 	public static bool GetSimpleLevelSolution(ref List<List<CharVector2>> result, ref List<string> restWords, char[,] map, int size, CharArrayType type = CharArrayType.Square)
 	{
 		List<List<CharVector2>> solutionsOfFirstWord = new List<List<CharVector2>>();
-		// Always solves restWords[0] first, so word order decides the search order but not whether
-		// a solution exists.
+		// Always solves restWords[0] first, so the word order can decide whether a solution is found.
 		GetWordSolutionEntrance(ref solutionsOfFirstWord, restWords[0], map, size, type);
 		if (solutionsOfFirstWord.Count == 0) //child has no solution
 		{

@@ -223,6 +223,7 @@ public class PlayScreen : PlayScreenBase
 	protected override IEnumerator FinishWinViewClose(int detail)
 	{
 		SetEnable();
+		if (player.currModule != GameModule.Tutorial) AY_AdsUtils.ShowInterstitial();
 		switch (player.currModule)
 		{
 			case GameModule.Tutorial:
@@ -260,7 +261,11 @@ public class PlayScreen : PlayScreenBase
 			int pack, sub;
 			levelMgr.ConvertFromPracLevel(_pracLevel, out pack, out sub);
 			if (player._rate_test || RateHelper.IsRateDue(pack))
+			{
 				yield return PopupAndWait("RateDialog", null);
+				// Its OK hands on to SendEmailDialog or RateAppDialog: wait for that one too.
+				while (viewManager.GetCurrDialogName() != "") yield return null;
+			}
 			else if (player._qu_test || RateHelper.IsQuestionnaireDue())
 				yield return PopupAndWait("QuestionnaireDialog", null);
 		}
@@ -294,7 +299,7 @@ public class PlayScreen : PlayScreenBase
 	/// <summary>A daily level ends with its day: DailyFailedDialog, then the pack screen.</summary>
 	private void OnSystemDayChange(DateTime date)
 	{
-		if (player.currModule != GameModule.Daily || coreController.IsAllWordRight()) return;
+		if (player.currModule != GameModule.Daily || player.selectedDate != date.Date.AddDays(-1) || coreController.IsAllWordRight()) return;
 		coreController.OnFinishSwipe(false);
 		coreController.inputEnabled = false;
 		viewManager.PopupDialogByDef("DailyFailedDialog", null);

@@ -76,6 +76,15 @@ public class PlayTests : GameFixture
 		Swipe(s, paths[0].Select(p => (p.x, p.y)).ToArray());
 	}
 
+	/// <summary>Swipes the word along its first path in the grid.</summary>
+	static void SwipeWord(PlayScreen s, string word)
+	{
+		CoreController core = s.coreController;
+		List<List<CharVector2>> paths = null;
+		LevelFactory.GetWordSolutionEntrance(ref paths, word, core.charMap, core.level.mapSize, core.level.arrayType);
+		Swipe(s, paths[0].Select(p => (p.x, p.y)).ToArray());
+	}
+
 	static List<AnswerBox> Boxes(PlayScreen s, int word)
 	{
 		var boxes = new List<AnswerBox>();
@@ -137,11 +146,11 @@ public class PlayTests : GameFixture
 		int hints = Hints;
 		SwipeNextWord(s);
 		SwipeNextWord(s);
-		Wait(1.2f);
+		Wait(2.6f);
 		Assert.NotNull(vm.GetDialog("LevelPassedDialog"));
 		Assert.Equal(hints + 1, Hints);
 		Assert.Equal(1, ((PracWinInfo)player.lastWinInfo).packReward);
-		Wait(1f);
+		Wait(1.5f);
 		// Pack 1 is not in req_rate_packs, and the questionnaire is on and not done yet.
 		Assert.Equal("QuestionnaireDialog", vm.GetCurrDialogName());
 		CloseDialogs();
@@ -195,6 +204,33 @@ public class PlayTests : GameFixture
 		Click("ReplayDialog/BtnOK");
 		Assert.Equal("XWD", Row(s, 0));
 		Assert.False(Shown(s, 1));
+	}
+
+	[Fact]
+	public void AStuckHoneycombGridIsSeenByItsOwnNeighbours()
+	{
+		PlayScreen s = OpenPractice(7);
+		SwipeWord(s, "TEA");
+		Assert.Equal("", Dialog);
+		SwipeWord(s, "BASKET");
+		Assert.True(s.coreController.isStuck);
+		Assert.Equal("ReplayDialog", Dialog);
+	}
+
+	[Fact]
+	public void HintAndSolveFollowAnOrderThatSolvesWhenTheListedOneCannot()
+	{
+		PlayScreen s = OpenPractice(4);
+		BuyHelper.IncreaseHint(3, 5, "3_0", 1f);
+		SwipeWord(s, "MIRROR");
+		SwipeWord(s, "PEN");
+		int revealed = -1;
+		s.coreController.onLetterRevealed.AddListener((w, l) => revealed = w);
+		Click("PlayScreen/BtnHint");
+		Assert.Equal(Array.IndexOf(s.level.words, "SEA"), revealed);
+		Assert.True(s.coreController.Solve());
+		Wait(1.8f);
+		Assert.True(s.coreController.IsAllWordRight());
 	}
 
 	[Fact]

@@ -99,6 +99,18 @@ namespace RalbeVex.Public
         }
 
         /// <summary>
+        /// Shows an interstitial, which pauses the game until its events arrive; none once ads are
+        /// removed.
+        /// </summary>
+        public static void ShowInterstitial()
+        {
+            if (!IsRemoveAds())
+            {
+                AY_AppLovin.ShowInterstitial(null);
+            }
+        }
+
+        /// <summary>
         /// Counts the interstitials shown, saved under apprecorder.
         /// </summary>
         public static void RecordScreenAdShowed(JSONNode adData, string adProvider)
