@@ -106,13 +106,21 @@ public class PackScreen : AY_ScreenView
 	{
 		AY_AudioMgr.PlaySound("OnButtonClick");
 		player.SelectPack(packId);
-		if (!IsPackPlayable(levelMgr.GetPack(packId)))
+		bool purchased;
+		int trialBegin;
+		player.GetPackUnlocked(packId, out purchased, out trialBegin);
+		if (!levelMgr.GetPack(packId).free && !purchased)
 		{
 			viewManager.PopupDialogByDef("SubscribeDialog", null);
-			// 1 = trial started, 2 = bought: the pack opens now.
-			viewManager.GetDialog("SubscribeDialog").onClose.AddListener(detail => { if (detail > 0) OnPackClick(packId); });
+			// 1 = PLAY in the trial (started now or before), 2 = bought: the pack opens now.
+			viewManager.GetDialog("SubscribeDialog").onClose.AddListener(detail => { if (detail > 0 && IsPackPlayable(levelMgr.GetPack(packId))) OpenPack(packId); });
 			return;
 		}
+		OpenPack(packId);
+	}
+
+	private void OpenPack(int packId)
+	{
 		player.SetCurrModule(GameModule.Daily);
 		player.InitDaily();
 		if (!DailyViewHelper.DetectLevelOut(packId, true))

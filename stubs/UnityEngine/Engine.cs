@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static void Step(float seconds)
 		{
 			Time.frameCount++;
-			Time.realtimeSinceStartup += seconds;
 			Time.deltaTime = seconds;
 			Time.time += seconds;
 
@@ -70,7 +69,7 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_PendingDestroy.Clear();
 			Resources.s_Cache.Clear();
-			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
+			Time.time = Time.deltaTime = 0;
 			Time.frameCount = 0;
 		}
 

@@ -18,7 +18,9 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
+		/// <summary>Real seconds since start-up (Time.time is the virtual clock).</summary>
+		public static float realtimeSinceStartup => (float)s_Startup.Elapsed.TotalSeconds;
+		static readonly System.Diagnostics.Stopwatch s_Startup = System.Diagnostics.Stopwatch.StartNew();
 		public static int frameCount { get; internal set; }
 	}
 
@@ -28,7 +30,8 @@ namespace UnityEngine
 	public partial class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.WindowsEditor;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static NetworkReachability internetReachability => System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable()
+			? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 		public static int targetFrameRate { get; set; } = -1;
 		public static string persistentDataPath
 		{

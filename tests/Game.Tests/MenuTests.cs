@@ -154,7 +154,7 @@ public class MenuTests : GameFixture
 	}
 
 	[Fact]
-	public void LockedPackOffersPurchaseThatFailsUnpaidAndATrialThatOpensIt()
+	public void LockedPackOffersPurchaseThatFailsUnpaidAndATrialThatShowsItsDaysLeftAndOpensIt()
 	{
 		StartPackScreen();
 		Assert.Equal("LOCKED", Find("PackScreen/PackList/Pack2/Info").GetComponent<Text>().text);
@@ -183,6 +183,16 @@ public class MenuTests : GameFixture
 
 		Click("GroupScreen/BtnBack");
 		Assert.Equal("OPEN", Find("PackScreen/PackList/Pack2/Info").GetComponent<Text>().text);
+
+		// In its trial the pack shows the days left, and PLAY opens it.
+		Click("PackScreen/PackList/Pack2/BtnItem");
+		Assert.Equal("SubscribeDialog", Dialog);
+		Assert.Equal("3 days of free trial left", Find("SubscribeDialog/TrialInfo").GetComponent<Text>().text);
+		Assert.Equal("PLAY", Find("SubscribeDialog/BtnFreeTrial/Text").GetComponent<Text>().text);
+		Click("SubscribeDialog/BtnFreeTrial");
+		Steps(5);
+		Assert.Equal("", Dialog);
+		Assert.Equal("GroupScreen", Screen);
 	}
 
 	[Fact]
