@@ -241,6 +241,7 @@ public class CharButton : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 
+		m_BottomImage.color = new Color(1, 1, 1, 1);
 		// The bottom image is hidden in solving states; the transition branches below switch it
 		// back on and let the fade callbacks hide it once the solution image is fully shown.
 		if (_currState.ToString().Contains("Solving")) {
@@ -298,8 +299,8 @@ public class CharButton : MonoBehaviour {
 				m_AnimArea.transform.localScale = pressedScale;
 				m_CharText.color = _style.pressedTextColor;
 				m_CoverImage.color = Color.white;
-				// With no transition the bottom image is made fully transparent here; nothing in
-				// this method sets its alpha back to 1.
+				// With no transition the bottom image is made fully transparent here; the next state
+				// sets its alpha back to 1 before its branch.
 				m_BottomImage.color = new Color(1, 1, 1, 0);
 				m_CoverImage.gameObject.SetActive(true);
 				m_BottomImage.gameObject.SetActive(false);

@@ -62,7 +62,7 @@ public class CharLayoutUtil {
 			cellSize.x = cellSize.y / COS_30;
 		} else {	// x
 			float spacingX = spacing.x / COS_30;
-			cellSize.x = (bounds.x + spacingX * 0.5f) / (mapSize.x * 0.75f + 0.25f) - spacingX;
+			cellSize.x = (bounds.x - spacingX * (mapSize.x - 1)) / (mapSize.x * 0.75f + 0.25f);
 			cellSize.y = cellSize.x * COS_30;
 		}
 		

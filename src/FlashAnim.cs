@@ -93,5 +93,6 @@ public class FlashAnim : MonoBehaviour
         tweenScale.ResetToBeginning();
         tweenAlpha.ResetToBeginning();
         tweenScale.enabled = true;
+        tweenAlpha.enabled = true;
     }
 }

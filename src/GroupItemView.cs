@@ -63,6 +63,7 @@ public class GroupItemView:AY_GridItemViewBase
 
 				}else{ 
 					m_BtnWatchVideo.gameObject.SetActive(true);
+					m_BtnWatchVideo.onClick.RemoveListener(OnBtnWatchVideoClick);
 					m_BtnWatchVideo.onClick.AddListener(OnBtnWatchVideoClick);
 					m_BonusDescText.gameObject.SetActive(false);
 				}

@@ -68,8 +68,13 @@ public class LevelFactory : MonoBehaviour
 		LevelFactory.mapSize = mapSize;
 		LevelFactory.words = words;
 		// Each attempt starts from an empty grid and places every word again; if any word finds no
-		// path the whole grid is discarded, so a word set that can never fit keeps this loop
-		// running forever.
+		// path the whole grid is discarded. Words with more letters than the grid has cells can
+		// never fit, so they give null instead of an endless retry.
+		int letterCount = 0;
+		foreach (string word in words)
+			letterCount += word.Length;
+		if (letterCount > mapSize * mapSize)
+			return null;
 		while (true)
 		{
 			InitiateMap();
@@ -343,12 +348,14 @@ public class LevelFactory : MonoBehaviour
 		{
 			solutionLists[i] = new List<CharVector2>();
 			wordList.Add(words[i]);
+			i++;
 		}
 		bool retry = false;
 		while (wordList.Count > 0)
 		{
 			if (retry)
 				return false;
+			retry = true;
 		}
 		return true;
 	}

@@ -57,6 +57,7 @@ public class LevelItemView:AY_GridItemViewBase
 		{
 			m_ArrowImage.sprite=m_ArrowSprites[progressState];
 			m_ArrowImage.SetNativeSize();
+			m_ArrowImage.gameObject.SetActive(true);
 		}
 		else
 		{

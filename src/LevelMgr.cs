@@ -238,7 +238,7 @@ public class LevelInfo
         JSONNode jsn = JSONNode.Parse("{}");
         // Only queue and words are written, so mode, map size and trace are lost in a round trip.
         jsn["queue"] = queue;
-        for (int i = 0; i < words.Length; i++)
+        for (int i = 0; words != null && i < words.Length; i++)
         {
             jsn["words"][i] = words[i];
         }
@@ -303,7 +303,6 @@ public class MapSize
 			return false;
 		}
         // The exact type must match, so an instance of a subclass never equals a MapSize.
-        // GetHashCode is not overridden, so equal values may hash differently.
         if (GetType() != obj.GetType())
 		{
 			return false;
@@ -311,6 +310,11 @@ public class MapSize
 
         var mapSize = (MapSize)obj;
         return (row == mapSize.row) && (column == mapSize.column);
+    }
+
+    public override int GetHashCode()
+    {
+        return column * 31 + row;
     }
 }
 

@@ -113,6 +113,8 @@ public class PlayScreenBase : AY_ScreenView
 	public override void OnUnload()
 	{
 		base.OnUnload();
+		BuyHelper.onHintIncrease.RemoveListener(OnHintCountChanged);
+		BuyHelper.onHintDecrease.RemoveListener(OnHintCountChanged);
 		UninitCoreEvents();
 		m_CoreController.UninitLevel();
 	}
@@ -277,9 +279,9 @@ public class PlayScreenBase : AY_ScreenView
 	#region DestroyParticle
 	IEnumerator DestroyParticle(ParticleSystem particle)
 	{
-		// Waits for duration times start lifetime. For example, a duration of 2 and a lifetime of
-		// 0.5 gives 1 second before the particle is destroyed.
-		yield return new WaitForSeconds(particle.duration * particle.startLifetime);
+		// Waits for the emission to end and its last particle to live out: a duration of 2 and a
+		// lifetime of 0.5 give 2.5 seconds before the particle is destroyed.
+		yield return new WaitForSeconds(particle.duration + particle.startLifetime);
 		particle.Stop();
 		particle.gameObject.SetActive(false);
 		Destroy(particle.gameObject);

@@ -113,7 +113,10 @@ public class PracLevelScreen : AY_ScreenView
 			InitGridView_cachedThumbnail();
 		}
 		else
+		{
+			thumbnailsCached = false;
 			CacheThumbnails(InitGridView_cachedThumbnail);
+		}
 	}
 
 	public override void OnUnload()

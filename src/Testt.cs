@@ -37,8 +37,8 @@ public class Testt : MonoBehaviour, IDragHandler
             temp = string.Empty;
             for (int j = 0; j < 10; j++)
             {
-                int randomAscii = UnityEngine.Random.Range(0, 26 + 1);
-                temp += (97 + randomAscii);
+                int randomAscii = UnityEngine.Random.Range(0, 26);
+                temp += (char)(97 + randomAscii);
             }
             if (!Dictionary.ContainsKey(i))
             {

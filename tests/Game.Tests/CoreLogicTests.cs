@@ -28,6 +28,7 @@ public class CoreLogicTests
 		Assert.Equal(3, level.mapSize);
 		Assert.Equal(3, level.namedMapSize.column);
 		Assert.Equal(2, level.namedMapSize.row);
+		Assert.Contains(new MapSize(3, 2), new HashSet<MapSize> { level.namedMapSize });
 		Assert.Equal(new[] { "don't", "go." }, level.wordsOrig);
 		Assert.Equal(new[] { "dont", "go" }, level.words);
 		Assert.Equal(new[] { 0, 1, 2, 4 }, level.charIndicesInOrig[0]);
@@ -69,6 +70,9 @@ public class CoreLogicTests
 			LevelFactory.RemoveWord(path, ref map, level.mapSize);
 		}
 		Assert.All(map.Cast<char>(), c => Assert.Equal('-', c));
+
+		// Ten letters can not fit the nine cells of a 3x3 grid.
+		Assert.Null(LevelFactory.GenerateMap(3, new[] { "abcde", "fghij" }));
 	}
 
 	[Fact]
@@ -133,5 +137,8 @@ public class CoreLogicTests
 		Vector2 back = CharLayoutUtil.CalcHeneycombCellSize(2, new Vector2(3, 3), hexBounds);
 		Assert.Equal(hexCell.x, back.x, 3);
 		Assert.Equal(hexCell.y, back.y, 3);
+
+		Vector2 spaced = CharLayoutUtil.CalcHeneycombCellSize(1, new Vector2(4, 4), new Vector2(500, 500), new Vector2(10, 10));
+		Assert.Equal(500f, CharLayoutUtil.CalcHoneycombLayoutBounds(new Vector2(4, 4), spaced, new Vector2(10, 10)).x, 3);
 	}
 }

@@ -122,6 +122,13 @@ public class PlayTests : GameFixture
 		Assert.Equal("XOG", Row(s, 2));
 		Assert.Equal(CharButton.State.Normal, Tile(s, 2, 1).currState);
 
+		// A tile pressed without transition and reset shows its bottom image opaque again.
+		Tile(s, 2, 1).SetCurrState(CharButton.State.Pressed, false);
+		Steps(1);
+		Tile(s, 2, 1).Reset();
+		Steps(1);
+		Assert.Equal(1f, Tile(s, 2, 1).transform.Find("Content/AnimArea/Bottom").GetComponent<UnityEngine.UI.Image>().color.a);
+
 		// WAX leaves; the X on top of column 0 and the B, O of column 1 fall.
 		Swipe(s, (0, 1), (1, 0), (0, 0));
 		Assert.True(Shown(s, 1));
@@ -298,6 +305,9 @@ public class PlayTests : GameFixture
 		Wait(1.5f);
 		Assert.Equal(2, player.topTutorLevel);
 		Assert.Equal(hints + 10, Hints);
+		// The reward's stars fade in again after each cycle (at most 3.2 s).
+		Wait(4f);
+		Assert.All(new[] { 1, 2, 3 }, i => Assert.True(Find("WinLevelDialog/TutorialGroup/Reward/Star" + i).GetComponent<TweenAlpha>().enabled));
 		Click("WinLevelDialog/TutorialGroup/BtnOK");
 		Assert.Equal("WarmUpBeginDialog", Dialog);
 		Click("WarmUpBeginDialog/BtnOK");

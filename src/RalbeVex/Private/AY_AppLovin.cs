@@ -197,9 +197,9 @@ namespace RalbeVex.Private
                 Debug.LogFormat("onAppLovinEventReceived: {0}", adsEvent);
                 AddAppLovinEventAndroid(adsEvent);
 
-                // ShowInterstitial paused the game. It resumes when the display event arrives, and
+                // ShowInterstitial paused the game. It resumes when the hidden event arrives, and
                 // the next interstitial is preloaded.
-                if (adsEvent.Contains(EVENT_DISPLAYED_INTER))
+                if (adsEvent.Contains(EVENT_HIDDEN_INTER))
                 {
                     AY_AdsUtils.ResumeGame();
                     AppLovin.PreloadInterstitial();
