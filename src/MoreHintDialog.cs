@@ -11,10 +11,8 @@ public class MoreHintDialog : SYVORIX.UIFrame.AY_DialogView
     [UnityEngine.SerializeField]
     private UnityEngine.UI.Text m_Info;
 
-    // Fields
     private static float setBtnDelay = 1f;
 
-    // Methods
     public override void OnLoad(object args)
     {
         base.OnLoad(args);
@@ -25,7 +23,6 @@ public class MoreHintDialog : SYVORIX.UIFrame.AY_DialogView
         this.UpdateFBShareBtn();
         this.UpdateTWShareBtn();
         this.UpdateView();
-        return;
     }
 
     private void OnBtnShopClick()
@@ -33,7 +30,6 @@ public class MoreHintDialog : SYVORIX.UIFrame.AY_DialogView
         // Closes this dialog without an effect before opening the shop in its place.
         SYVORIX.UIFrame.AY_ViewManager.main.CloseCurrDialog(SYVORIX.UIFrame.AY_EffectType.None);
         SYVORIX.UIFrame.AY_ViewManager.main.PopupDialogByDef("ShopDialog", null);
-        return;
     }
 
     /// <summary>
@@ -43,36 +39,29 @@ public class MoreHintDialog : SYVORIX.UIFrame.AY_DialogView
     {
         this.TwitterShareMask.SetActive(!enabled);
         this.TwitterSharebtn.SetActive(enabled);
-        return;
     }
 
     private void SetFBShareBtnEnable(bool enabled)
     {
         this.FBShareMask.SetActive(!enabled);
         this.FBSharebtn.SetActive(enabled);
-        return;
     }
 
     private void UpdateTWShareBtn()
     {
-        bool isShared;
         // A missing flag reads as false, so the button shows until a share is recorded, then stays
         // masked.
-        isShared = GameApp.player.GetMeData<bool>("app_recorder", "share_app_tw", false);
+        bool isShared = GameApp.player.GetMeData<bool>("app_recorder", "share_app_tw", false);
         this.SetTWShareBtnEnable(!isShared);
-        return;
     }
 
     private void UpdateFBShareBtn()
     {
-        bool isShared;
-        isShared = GameApp.player.GetMeData<bool>("app_recorder", "share_app_fb", false);
+        bool isShared = GameApp.player.GetMeData<bool>("app_recorder", "share_app_fb", false);
         this.SetFBShareBtnEnable(!isShared);
-        return;
     }
 
     private void UpdateView()
     {
-        return;
     }
 }

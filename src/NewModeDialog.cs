@@ -3,7 +3,6 @@ public class NewModeDialog : SYVORIX.UIFrame.AY_DialogView
     [UnityEngine.SerializeField]
     private UnityEngine.UI.Text m_MainInfoTxt;
 
-    // Methods
     public override void OnLoad(object args)
     {
         base.OnLoad(args);
@@ -17,12 +16,10 @@ public class NewModeDialog : SYVORIX.UIFrame.AY_DialogView
         {
             this.m_MainInfoTxt.text = RalbeVex.Public.AY_Localization.GetViewText(base.viewName, "MainInfo", null);
         }
-        return;
     }
 
     private void OnBtnOKClick()
     {
         base.NormalClose();
-        return;
     }
 }

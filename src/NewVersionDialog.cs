@@ -3,7 +3,6 @@ public class NewVersionDialog : SYVORIX.UIFrame.AY_DialogView
     [UnityEngine.SerializeField]
     private GoItem m_GoItem;
 
-    // Methods
     private void OnBtnGoClick()
     {
         base.viewManager.CloseCurrDialogByDef();
@@ -12,10 +11,8 @@ public class NewVersionDialog : SYVORIX.UIFrame.AY_DialogView
         {
             base.viewManager.GotoScreenForward("CreatePuzzleScreen", null);
         }
-        return;
     }
 
-    // Nested Types
     public enum GoItem
     {
         None = 0,

@@ -5,7 +5,6 @@ public class RateAppDialog : SYVORIX.UIFrame.AY_DialogView
         base.OnLoad(args);
         // Tracks the view each time the dialog loads.
         RalbeVex.Public.AY_GTA.TrackeventRateView();
-        return;
     }
 
     private void OnBtnToAppWinClick()
@@ -13,6 +12,5 @@ public class RateAppDialog : SYVORIX.UIFrame.AY_DialogView
         SYVORIX.UIFrame.AY_ViewManager.main.CloseCurrDialogByDef();
         // Closes first, then hands the button name to RateHelper as the source.
         RateHelper.HandleRateBtnClicked("btn_ToAppWin");
-        return;
     }
 }
