@@ -3,22 +3,19 @@ public class NotificationRequestDialog : SYVORIX.UIFrame.AY_DialogView
     [UnityEngine.SerializeField]
     private UnityEngine.UI.Text m_InfoText;
 
-    // Methods
     public override void OnLoad(object args)
     {
-        int i;
         base.OnLoad(args);
-        i = RalbeVex.Public.AY_Data.GetInt("appparams", "nt_gift_hint", ParamsUtils.GetDefault<int>("nt_gift_hint"));
+        int giftHint = RalbeVex.Public.AY_Data.GetInt("appparams", "nt_gift_hint", ParamsUtils.GetDefault<int>("nt_gift_hint"));
         // Counts above 1 use the plural text; 1, 0 and negatives use the singular one.
-        if (i > 1)
+        if (giftHint > 1)
         {
-            this.m_InfoText.text = string.Format(RalbeVex.Public.AY_Localization.GetViewText(base.viewName, "NotificationRequest_Plural", null), i);
+            this.m_InfoText.text = string.Format(RalbeVex.Public.AY_Localization.GetViewText(base.viewName, "NotificationRequest_Plural", null), giftHint);
         }
         else
         {
-            this.m_InfoText.text = string.Format(RalbeVex.Public.AY_Localization.GetViewText(base.viewName, "NotificationRequest_Single", null), i);
+            this.m_InfoText.text = string.Format(RalbeVex.Public.AY_Localization.GetViewText(base.viewName, "NotificationRequest_Single", null), giftHint);
         }
-        return;
     }
 
     private void OnBtnOKClick()
@@ -28,13 +25,11 @@ public class NotificationRequestDialog : SYVORIX.UIFrame.AY_DialogView
         // is read again then.
         GameUtils.WaitForSecondsDo(0.6f, () =>
         {
-            int score;
             RalbeVex.Public.AY_Data.SetBool("app_recorder", "nt_confirm_popped", true, true);
             RalbeVex.Public.AY_Notification.RegisterLocal();
-            score = RalbeVex.Public.AY_Data.GetInt("appparams", "nt_gift_hint", ParamsUtils.GetDefault<int>("nt_gift_hint"));
+            int giftHint = RalbeVex.Public.AY_Data.GetInt("appparams", "nt_gift_hint", ParamsUtils.GetDefault<int>("nt_gift_hint"));
             // The reward amount also forms the tag, e.g. 3 hints gives "3_0".
-            BuyHelper.IncreaseHint(score, IncOp.Notification, score + "_0", 1f);
-            return;
+            BuyHelper.IncreaseHint(giftHint, IncOp.Notification, giftHint + "_0", 1f);
         }
         );
     }

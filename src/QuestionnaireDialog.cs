@@ -5,7 +5,6 @@
 /// </summary>
 public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
 {
-    // Fields
     [UnityEngine.SerializeField]
     private bool m_PreloadStreamAsset;
     [UnityEngine.SerializeField]
@@ -42,7 +41,6 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
     /// </summary>
     private int cmplCount;
 
-    // Methods
     public override void OnLoad(object args)
     {
         base.OnLoad(args);
@@ -63,7 +61,7 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
             this.m_QuestionItems[i].SetActive(false);
         }
         this.m_QuestionItems[0].SetActive(true);
-        this.m_StartTitleText.text = (string) this.titles[0];
+        this.m_StartTitleText.text = this.titles[0];
         int reward = RalbeVex.Public.AY_Data.GetInt("appparams", "qu_reward", ParamsUtils.GetDefault<int>("qu_reward"));
         // reward above 1 picks the plural texts, 1 or less the singular ones. Only m_RateInfoText
         // may be left unassigned.
@@ -86,7 +84,6 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
             this.m_RateHintText.text = string.Format(RalbeVex.Public.AY_Localization.GetViewText(base.viewName, "QuRateHint_Single", null), reward);
         }
         RateHelper.HandleQuestionnaireBegin();
-        return;
     }
 
     /// <summary>
@@ -98,11 +95,10 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
         this.m_QuestionItems[this.currQuestionIdx].SetActive(true);
         this.currToggleGroup = this.m_QuestionItems[this.currQuestionIdx].GetComponentInChildren<AY_ToggleGroup>();
         this.currToggleGroup.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<int>(this.OnQuestionSelectChanged));
-        this.m_QuestionTitleText.text = (string) this.titles[(this.currQuestionIdx + 1)];
+        this.m_QuestionTitleText.text = this.titles[(this.currQuestionIdx + 1)];
         // The progress bar tracks the question index; after the last answer it is set to Length to
         // mark all done.
         this.m_Bar.GetComponent<AY_ToggleGroup>().SelectedIndex = this.currQuestionIdx;
-        return;
     }
 
     /// <summary>
@@ -117,7 +113,7 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
         {
             this.m_QuestionObject.SetActive(false);
             this.m_RateObject.SetActive(true);
-            this.m_RateTitleText.text = (string) this.titles[this.titles.Count - 1];
+            this.m_RateTitleText.text = this.titles[this.titles.Count - 1];
         }
         else
         {
@@ -142,7 +138,6 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
             RateHelper.HandleQuestionnaireCmpl();
             this.m_Bar.GetComponent<AY_ToggleGroup>().SelectedIndex = this.m_QuestionItems.Length;
         }
-        return;
     }
 
     private void OnBtnStartClick()
@@ -151,18 +146,13 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
         this.m_QuestionObject.SetActive(true);
         this.currQuestionIdx = 0;
         this.CommitQuestion();
-        return;
     }
 
     private void OnBtnRateClick()
     {
-        string eventType;
-        int cmpl;
         int cmplAll;
         base.viewManager.CloseCurrDialogByDef();
         RateHelper.HandleRateBtnClicked("btn_QuCmplRate");
-        eventType = "btn_rate";
-        cmpl = this.cmplCount;
         // cmplAll is 1 only once every item has been answered.
         if (this.cmplCount < this.m_QuestionItems.Length)
         {
@@ -172,19 +162,14 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
         {
             cmplAll = 1;
         }
-        RateHelper.TrackQuestionnaireCmpl(eventType, cmpl, cmplAll);
-        return;
+        RateHelper.TrackQuestionnaireCmpl("btn_rate", this.cmplCount, cmplAll);
     }
 
     protected override void NormalClose()
     {
-        string eventType;
-        int cmpl;
         int cmplAll;
         // Tracks progress under "btn_x" after the base close.
         base.NormalClose();
-        eventType = "btn_x";
-        cmpl = this.cmplCount;
         if (this.cmplCount < this.m_QuestionItems.Length)
         {
             cmplAll = 0;
@@ -193,7 +178,6 @@ public class QuestionnaireDialog : SYVORIX.UIFrame.AY_DialogView
         {
             cmplAll = 1;
         }
-        RateHelper.TrackQuestionnaireCmpl(eventType, cmpl, cmplAll);
-        return;
+        RateHelper.TrackQuestionnaireCmpl("btn_x", this.cmplCount, cmplAll);
     }
 }
