@@ -42,7 +42,7 @@ public class FreeWorkoutItem:MonoBehaviour
 		{
 			selectedDate=player.GetFirstDate();
 		}
-		ProcState processState=player.ReadProcessState(selectedDate,1);
+		ProcState processState=player.ReadProcessState(selectedDate,LevelMgr.FREE_WORKOUT_ID);
 		string progress=(string)paramsArgs["progress"];
 		// "3/5" gives complete 3 and all 5. A string without '/' or with non-numbers throws.
 		string[] progressArray=progress.Split('/');
@@ -121,7 +121,7 @@ public class FreeWorkoutItem:MonoBehaviour
 		} else {
 			player.InitDaily ();
 		}
-		player.SelectPack (1);
+		player.SelectPack (LevelMgr.FREE_WORKOUT_ID);
 		TryGoToGroupScreen ();
 	}
 

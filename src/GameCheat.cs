@@ -59,7 +59,7 @@ public class GameCheat
                 // handle "rich" itself.
                 if (!AY_Backdoor.DealCommand("rich"))
                 {
-                    BuyHelper.IncreaseHint(999, 5, "999_0", 0.017f);
+                    BuyHelper.IncreaseHint(999, IncOp.Cheat, "999_0", 0.017f);
                     success = true;
                 }
                 break;
@@ -173,9 +173,7 @@ public class GameCheat
         }
 
         int num;
-        bool convert = int.TryParse(code.Substring(9), out num);
-
-        if (!convert)
+        if (!int.TryParse(code.Substring(9), out num))
         {
             return false;
         }

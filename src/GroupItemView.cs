@@ -34,7 +34,7 @@ public class GroupItemView:AY_GridItemViewBase
 		int group=(int)args["grade"];
 		m_CaptionText.text=item.caption;
 		int packId=(int)args["id"];
-		if(group==99)
+		if(group==LevelMgr.BONUS_GROUP_ID)
 		{
 			bool completed=(bool)args["bonusCompleted"];
 			bool videoWatched=(bool)args["bonusVideoWatched"];

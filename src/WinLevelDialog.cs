@@ -56,13 +56,13 @@ public class WinLevelDialog:AY_DialogView
 			PackInfo pack = levelMgr.GetPack (winInfo.pack);
 			LevelGroupInfo gi = levelMgr.GetGroup (winInfo.pack,winInfo.group);
 			string packName = pack.caption;
-			string bonusName = gi.caption;
-			m_CompleteInfo.text =string.Format(completeInfo,packName,bonusName);
+			string groupName = gi.caption;
+			m_CompleteInfo.text =string.Format(completeInfo,packName,groupName);
 			// Random.Range with int bounds excludes the upper bound, so the index always stays
 			// inside titles.
 			m_GradeText.text = titles [UnityEngine.Random.Range (0, titles.Length)];
 			// 如果bounus，则显示提示
-			if (player.selectedGroup == 99) {
+			if (player.selectedGroup == LevelMgr.BONUS_GROUP_ID) {
 				int hint = winInfo.bonusReward;
 				if (hint > 0) {
 					m_BonusInfo.gameObject.SetActive (true);

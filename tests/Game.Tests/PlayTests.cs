@@ -228,7 +228,7 @@ public class PlayTests : GameFixture
 	public void HintAndSolveFollowAnOrderThatSolvesWhenTheListedOneCannot()
 	{
 		PlayScreen s = OpenPractice(4);
-		BuyHelper.IncreaseHint(3, 5, "3_0", 1f);
+		BuyHelper.IncreaseHint(3, IncOp.Cheat, "3_0", 1f);
 		SwipeWord(s, "MIRROR");
 		SwipeWord(s, "PEN");
 		int revealed = -1;
@@ -244,7 +244,7 @@ public class PlayTests : GameFixture
 	public void HintRevealsTheNextLetterForOneHintAndTheRecordKeepsIt()
 	{
 		PlayScreen s = OpenPractice(1);
-		BuyHelper.IncreaseHint(3, 5, "3_0", 1f);
+		BuyHelper.IncreaseHint(3, IncOp.Cheat, "3_0", 1f);
 		int hints = Hints;
 		int revealed = -1;
 		s.coreController.onLetterRevealed.AddListener((w, l) => revealed = w * 10 + l);
@@ -278,7 +278,7 @@ public class PlayTests : GameFixture
 	public void SolutionDialogSolvesTheLevelAndMarksItHintSolved()
 	{
 		PlayScreen s = OpenPractice(1);
-		BuyHelper.IncreaseHint(3, 5, "3_0", 1f);
+		BuyHelper.IncreaseHint(3, IncOp.Cheat, "3_0", 1f);
 		int hints = Hints;
 		Click("PlayScreen/BtnSolution");
 		Click("SolutionDialog/BtnOK");
