@@ -7,7 +7,7 @@ public class EventTriggerUtil
     /// Reuses the first entry already registered for this event type, so repeated calls add
     /// listeners to one shared entry. The EventTrigger is created when the object has none.
     /// </summary>
-    public static void AddListener(GameObject target, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> ation)
+    public static void AddListener(GameObject target, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> action)
     {
         EventTrigger trigger = target.GetComponent<EventTrigger>();
         if (trigger == null)
@@ -35,10 +35,10 @@ public class EventTriggerUtil
             trigger.triggers.Add(entry);
         }
 
-        entry.callback.AddListener(ation);
+        entry.callback.AddListener(action);
     }
 
-    public static void RemoveListener(GameObject target, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> ation)
+    public static void RemoveListener(GameObject target, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> action)
     {
         EventTrigger trigger = target.GetComponent<EventTrigger>();
         if (trigger != null)
@@ -55,7 +55,7 @@ public class EventTriggerUtil
 
             if (entry != null)
             {
-                entry.callback.RemoveListener(ation);
+                entry.callback.RemoveListener(action);
             }
         }
     }

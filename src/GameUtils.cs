@@ -65,40 +65,40 @@ public class GameUtils
         }
 
         string result = string.Empty;
-        int shang = 0;
+        int digit = 0;
 
         while (n > 0)
         {
-            shang = n % 32;
-            result = createPuzzleBase32Code[shang] + result;
+            digit = n % 32;
+            result = createPuzzleBase32Code[digit] + result;
             n = n / 32;
         }
 
         return result;
     }
 
-    public static int Base32To10(string n)
+    public static int Base32To10(string code)
     {
         int result = 0;
 
-        int p = n.Length - 1;
-        int pp = 1;
-        int dn = 0;
+        int p = code.Length - 1;
+        int placeValue = 1;
+        int digit = 0;
 
         while (p >=0)
         {
-            dn = createPuzzleBase32Code.IndexOf(n[p]);
+            digit = createPuzzleBase32Code.IndexOf(code[p]);
             // A zero digit adds nothing; an unknown character makes the whole result -1. There is
             // no overflow check on long inputs.
-            if (dn > 0)
+            if (digit > 0)
             {
-                result += dn * pp;    
+                result += digit * placeValue;    
             }
-            else if (dn < 0)
+            else if (digit < 0)
             {
                 return -1;
             }
-            pp *= 32;
+            placeValue *= 32;
             p--;
         }
 

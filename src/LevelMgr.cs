@@ -222,18 +222,18 @@ public class LevelMgr
 
         // The file index and the entry number come from levelId; e.g. levelId 234 gives file part
         // 02 and entry "34".
-        int key = levelId / 100;
+        int fileIndex = levelId / 100;
 
-        int value = levelId % 100;
+        int entry = levelId % 100;
 
         string groupStr = "0{0}{1}1{2}01";
 
         string lvlGroupStr = string.Format(groupStr, MathUtil.IntToString(packId, 2),
-            MathUtil.IntToString(groupGrade, 2), MathUtil.IntToString(key, 2));
+            MathUtil.IntToString(groupGrade, 2), MathUtil.IntToString(fileIndex, 2));
 
         var groupNode = FetchDailyFileNode(lvlGroupStr);
 
-        var lvlNode = groupNode[value.ToString()];
+        var lvlNode = groupNode[entry.ToString()];
 
         LevelInfo levelInfo = new LevelInfo();
         // The ID is the first six characters of the file name plus levelId padded to four digits.
@@ -468,7 +468,7 @@ public class LevelMgr
 
         var groupNode = FetchDailyFileNode(lvlGroupStr);
 
-        var lvlNode = groupNode[1.ToString()];
+        var lvlNode = groupNode["1"];
 
         LevelInfo levelInfo = new LevelInfo();
         // Always the first entry of the first file for this pack and grade.

@@ -75,8 +75,7 @@ public class PracLevelScreen : AY_ScreenView
 		{
 			int levelId = i + 1;
 			int globalLevelId = levelMgr.ConvertToPracLevel(packId, levelId);
-			var info = levelMgr.GetPracLevelInfo(globalLevelId);
-			levelsInfo[i] = info;
+			levelsInfo[i] = levelMgr.GetPracLevelInfo(globalLevelId);
 		}
 
 		// Calculate current pack key level to place the grid at current scroll position.
@@ -159,10 +158,10 @@ public class PracLevelScreen : AY_ScreenView
 		int cacheCount = m_InViewItemCount;
 		cacheCount = Mathf.Min(cacheCount, levelsInfo.Length);
 
-		int end = scrollPos;
+		int start = scrollPos;
 		// Clamps the window start so cacheCount items fit inside the array. With 20 levels, 9
 		// cached and scrollPos 20, start is min(11, 20) = 11, caching indices 11 to 19.
-		end = Mathf.Max(0, Mathf.Min(levelsInfo.Length - cacheCount, end));
+		start = Mathf.Max(0, Mathf.Min(levelsInfo.Length - cacheCount, start));
 
 		int cmplCount = 0;
 		System.Action<Sprite> tCb = (sp) =>
@@ -177,10 +176,9 @@ public class PracLevelScreen : AY_ScreenView
 			}
 		};
 
-		for (int i = end; i < (end + cacheCount); i++)
+		for (int i = start; i < (start + cacheCount); i++)
 		{
-			var lvlInfo = levelsInfo[i];
-			LevelThumbnailCreater.instance.FetchThumbnail(lvlInfo, true, tCb);
+			LevelThumbnailCreater.instance.FetchThumbnail(levelsInfo[i], true, tCb);
 		}
 	}
 

@@ -77,7 +77,7 @@ namespace RalbeVex.Private
                 AndroidJavaObject smartBannerObj = adSizeClass.GetStatic<AndroidJavaObject>("SMART_BANNER");
                 return smartBannerObj.Call<int>("getHeightInPixels", currentActivity);
             }
-            return ( -1);
+            return -1;
         }
 
 		public static void OpenAlertDialog (string title, string message, string okLabel, string cancelLabel, string neutralLabel, System.Action actionOK, System.Action actionCancel, System.Action actionNeutral)
@@ -355,8 +355,8 @@ namespace RalbeVex.Private
 			if (Application.platform != RuntimePlatform.OSXEditor && 
 				Application.platform != RuntimePlatform.WindowsEditor) {
 				var java_util_Locale = new AndroidJavaClass ("java/util/Locale");
-				AndroidJavaObject java_util_Locale_us = java_util_Locale.CallStatic<AndroidJavaObject> ("getDefault");
-				return java_util_Locale_us.Call<string> ("getCountry");
+				AndroidJavaObject defaultLocale = java_util_Locale.CallStatic<AndroidJavaObject> ("getDefault");
+				return defaultLocale.Call<string> ("getCountry");
 			}
 			return "Simulate US";
 		}
@@ -433,8 +433,7 @@ namespace RalbeVex.Private
 				Application.platform != RuntimePlatform.WindowsEditor) {
 				AndroidJavaObject applicationContext = currentActivity.Call<AndroidJavaObject> ("getApplicationContext");
 				AndroidJavaObject filesDir = applicationContext.Call<AndroidJavaObject> ("getFilesDir");
-				string filePath = filesDir.Call<string> ("getAbsolutePath");
-				return filePath;
+				return filesDir.Call<string> ("getAbsolutePath");
 			}
 			return Application.persistentDataPath;
 		}
