@@ -107,8 +107,7 @@ public class CharButton : MonoBehaviour {
 		m_SolutionImage.sprite = segment.solutionSprite;
 		m_CoverImage.sprite = segment.pressedSprite;
 		m_CharText.fontSize = segment.fontSize;
-		Vector2 pos = segment.fontPosOffset;
-		m_CharText.transform.localPosition = pos;
+		m_CharText.transform.localPosition = segment.fontPosOffset;
 	}
 	// --------------------------------------------------------------
 	public Vector2 origPos {

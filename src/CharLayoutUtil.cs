@@ -5,8 +5,7 @@ public class CharLayoutUtil {
 
 	//--------------------------------------------------------------
 	public static float CalcHoneycombAspectRatio(Vector2 mapSize, Vector2 spacingRatio = new Vector2()) {
-		var val = (mapSize.x * 0.75f + 0.25f + spacingRatio.x * (mapSize.x - 1)) / (mapSize.y * COS_30 + (COS_30 + spacingRatio.y) / 2 + spacingRatio.y * (mapSize.y - 1));
-		return val;
+		return (mapSize.x * 0.75f + 0.25f + spacingRatio.x * (mapSize.x - 1)) / (mapSize.y * COS_30 + (COS_30 + spacingRatio.y) / 2 + spacingRatio.y * (mapSize.y - 1));
 	}
 
 	//--------------------------------------------------------------

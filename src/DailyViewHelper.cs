@@ -18,8 +18,7 @@ public class DailyViewHelper {
             {
                 var paras = new Hashtable();
 				paras["name"] = "screenBack";
-				var current = AY_ViewManager.main;
-				if (current.GetCurrScreen().name != "PackScreen")
+				if (AY_ViewManager.main.GetCurrScreen().name != "PackScreen")
 				{
 					AY_ViewManager.main.GotoScreen("PackScreen", paras);
 				}

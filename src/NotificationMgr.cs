@@ -22,8 +22,7 @@ public static class NotificationMgr
 
     public static JSONArray GetNotifacationMessages()
     {
-        JSONArray array = AY_Data.GetJsonNode(AY_Localization.Language, "Others") ["NotifacationMessages"].AsArray;
-        return array;
+        return AY_Data.GetJsonNode(AY_Localization.Language, "Others") ["NotifacationMessages"].AsArray;
     }
 
     private static void ModifyDailyNotificationOnRun()

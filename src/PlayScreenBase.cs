@@ -310,7 +310,7 @@ public class PlayScreenBase : AY_ScreenView
 			List<AnswerBox> answerBoxes = new List<AnswerBox>();
 			m_CoreController.GetAnswerBoxes(wordIdx, answerBoxes);
 
-			var pgo = Instantiate(m_RevealLetterParticle) as GameObject;
+			var pgo = Instantiate(m_RevealLetterParticle);
 			pgo.transform.SetParent(transform);
 			// Takes the box's x and y but a fixed z of -1, whatever depth the box has.
 			pgo.transform.position = new Vector3(answerBoxes[letterIdx].transform.position.x, answerBoxes[letterIdx].transform.position.y, -1);
@@ -343,8 +343,7 @@ public class PlayScreenBase : AY_ScreenView
 		float stageHeight = AY_Utils.GetCanvasRoot().GetComponent<RectTransform>().rect.height;
 		// Space left for the banner, which can be negative. For example, a stage of 1920 minus
 		// 1400 minus an answer height of 300 leaves 220.
-		float maxHeight = stageHeight - m_HeightOutAnswer - m_CoreController.GetAnswerLayoutHeight();
-		return maxHeight;
+		return stageHeight - m_HeightOutAnswer - m_CoreController.GetAnswerLayoutHeight();
 	}
 
 	protected void UpdateAdBannerByEnter()

@@ -16,9 +16,9 @@ public class ShopDialog : SYVORIX.UIFrame.AY_DialogView
     {
         base.OnLoad(args);
 
-        // (bool) uses Unity's object check. The inner if and its else both hang on it, so a
+        // The inner if and its else both hang on Unity's object check, so a
         // missing title skips both branches.
-        if((bool)m_Title)
+        if(m_Title)
         if (string.IsNullOrEmpty(args as string))
         {
             m_Title.text = AY_Localization.GetViewText(viewName, "ShopTitle1");
@@ -42,7 +42,7 @@ public class ShopDialog : SYVORIX.UIFrame.AY_DialogView
     /// </summary>
     private void DealAdsInfo()
     {
-        if ((bool)m_AdsInfo && AY_AdsUtils.IsRemoveAds())
+        if (m_AdsInfo && AY_AdsUtils.IsRemoveAds())
         {
             m_AdsInfo.gameObject.SetActive(false);
             ((RectTransform)m_Title.transform).anchoredPosition = Vector2.zero;

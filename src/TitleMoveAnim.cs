@@ -21,7 +21,7 @@ public class TitleMoveAnim : MonoBehaviour, IAY_AnimClip
             // "down" jumps one height up and drops back, so the title must be at rest when this is
             // called.
             transform.localPosition = new Vector3(origPos.x, origPos.y + height, origPos.z);
-            AY_Tween.MoveTo(gameObject, AY_Tween.Hash("time", 0.3f, "position", new Vector3(origPos.x, origPos.y, origPos.z), "islocal", true, "easetype",
+            AY_Tween.MoveTo(gameObject, AY_Tween.Hash("time", 0.3f, "position", origPos, "islocal", true, "easetype",
                 AY_Tween.EaseType.easeOutBack));
         }
     }
